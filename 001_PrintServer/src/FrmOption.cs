@@ -15,7 +15,7 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Drawing;
 using System.Windows.Forms;
-using PrinterServer.Model;
+using PrintServer.Model;
 using PrintServer.Utility;
 using System.Threading;
 using System.Globalization;

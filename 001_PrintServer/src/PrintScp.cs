@@ -22,9 +22,23 @@ namespace PrintServer
 
 
 
-        DicomObjects.DicomDataSet PrinterObject;
+        internal DicomObjects.DicomDataSet PrinterObject;
 
 
+
+        public PrintScp()
+        {
+            g = new DicomObjects.DicomGlobalClass();
+            server = new DicomObjects.DicomServerClass();
+            Datasets = new Dictionary<string, List<DicomObjects.DicomDataSet>>();
+            Sessions = new Dictionary<string, DicomObjects.DicomDataSet>();
+            ConnectionSessions = new Dictionary<string, List<string>>();
+            server.AssociationRequest += server_AssociationRequest;
+            server.AssociationRequest2 += server_AssociationRequest2;
+            server.NormalisedReceived += server_NormalisedReceived;
+            server.AssociationClosed += server_AssociationClosed;
+            MakePrinterDataSet();
+        }
 
         public int Port
         {
@@ -422,7 +436,7 @@ namespace PrintServer
                             //SCP支持的MetaSOPClass ConstSOPClass.BasicGrayscalePrintMeta || ConstSOPClass.BasicColorPrintMeta
                             metaType = GetMetaSOPClass(Connection.Contexts);
                             if (metaType == DicomHelper.SOPClass.BasicGrayscalePrintMeta || metaType == string.Empty) { imageSOP = DicomHelper.SOPClass.BasicGrayscaleImageBox; }
-                            else { imageSOP = "1.2.840.10008.5.1.1.18"; }
+                            else { imageSOP = "1.2.840.10008.5.1.1.4.1"; }
 
                             int imagesCount = GetImagesCount(dds.Attributes[0x2010, 0x0010].Value.ToString().Trim());
                             for (int i = 1; i <= imagesCount; i++)
@@ -623,7 +637,7 @@ namespace PrintServer
                 for (int i = kvp.Value.Count - 1; i >= 0; i--)
                 {
                     DicomObjects.DicomDataSet ds = kvp.Value[i];
-                    Marshal.ReleaseComObject(ds);
+                    if (Marshal.IsComObject(ds)) Marshal.ReleaseComObject(ds);
                     kvp.Value.RemoveAt(i);
                    
                     if (kvp.Value.Count == 0)
@@ -637,7 +651,7 @@ namespace PrintServer
 
             foreach (KeyValuePair<string, DicomObjects.DicomDataSet> kvp in Sessions.ToList())
             {
-                Marshal.ReleaseComObject(kvp.Value);
+                if (Marshal.IsComObject(kvp.Value)) Marshal.ReleaseComObject(kvp.Value);
                 Sessions.Remove(kvp.Key);
             }
         }
@@ -675,7 +689,7 @@ namespace PrintServer
                                 {
                                     if (Sessions.ContainsKey(items.Key))
                                     {
-                                        Marshal.ReleaseComObject(Sessions[items.Key]);
+                                        if (Marshal.IsComObject(Sessions[items.Key])) Marshal.ReleaseComObject(Sessions[items.Key]);
                                         Sessions.Remove(items.Key);
                                     }
                                     Datasets[items.Key] = null;
@@ -692,7 +706,7 @@ namespace PrintServer
                 {
                     if (Sessions.ContainsKey(ruid))
                     {
-                        Marshal.ReleaseComObject(Sessions[ruid]);
+                        if (Marshal.IsComObject(Sessions[ruid])) Marshal.ReleaseComObject(Sessions[ruid]);
                         Sessions.Remove(ruid);
                     }
                     if (!Datasets.ContainsKey(ruid))
@@ -971,7 +985,7 @@ namespace PrintServer
             
         }
 
-        int GetImagesCount( string format)
+        internal int GetImagesCount( string format)
         {
             int count = 0;
             format = format.Trim().ToUpper();

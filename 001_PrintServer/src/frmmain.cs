@@ -1829,7 +1829,7 @@ namespace PrintServer
         /// counts when it has either attribute (2020,0110) or (2020,0111). Example: four items, one
         /// of which has neither attribute, give 3.
         /// </summary>
-        private int GetImagesCount(DicomDataSet ds)
+        internal int GetImagesCount(DicomDataSet ds)
         {
             int count = 0;
             if (!ds.Attributes.Item(0x2010, 0x510).Exists)
@@ -2380,7 +2380,7 @@ namespace PrintServer
         /// failed file write is logged but the row is still written, so DoPrint later finds no file
         /// and marks the session failed.
         /// </summary>
-        private void SaveSession(DicomDataSet ds, string ip, string ae)
+        internal void SaveSession(DicomDataSet ds, string ip, string ae)
         {
             // The AE title is stripped of CR, LF and NUL so it matches the keys LoadModality
             // builds from the same device.
@@ -2506,7 +2506,7 @@ namespace PrintServer
         /// printed. Then one film is taken off: in card mode through CardCounter, otherwise from
         /// the local count, which never drops below 0.
         /// </summary>
-        private void m_PrintFinish(object sender, PrinterManager.PrintFinishEventArgs e)
+        internal void m_PrintFinish(object sender, PrinterManager.PrintFinishEventArgs e)
         {
             if ("EN-GB" == lang)
                 LogMan.LogInfo(_logType, "Print complete!  Filmsize:" + e.FilmSize);
