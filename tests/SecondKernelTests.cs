@@ -37,7 +37,7 @@ namespace PrintServer.Tests
                 string path = Path.Combine(dir, name);
                 saved[path] = File.Exists(path) ? File.ReadAllBytes(path) : null;
             }
-            File.WriteAllText(Path.Combine(dir, "DcmPrintServer.ini"), "[选项]\r\n监听端口=" + Port + "\r\n存储打印数据=true\r\n存储路径=/tmp/k2save\r\n开机自动运行=false\r\n退出后关机=false\r\n隐藏主窗口=false\r\n存储最后的打印图像=true\r\n"
+            File.WriteAllText(Path.Combine(dir, "DcmPrintServer.ini"), "[选项]\r\n监听端口=" + Port + "\r\n存储打印数据=false\r\n开机自动运行=false\r\n退出后关机=false\r\n隐藏主窗口=false\r\n"
                 + "[内核2]\r\n启用内核2=true\r\n监听端口=" + Port2 + "\r\n", Encoding.Unicode);
             Assert.True(SettingClass.NewFilmIni("Test Hospital", DateTime.Now, 100, "KEY-0002"));
             ((Hierarchy)log4net.LogManager.GetRepository()).Root.AddAppender(Log);

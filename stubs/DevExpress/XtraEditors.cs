@@ -20,6 +20,20 @@ namespace DevExpress.XtraEditors
         {
             get { return lookAndFeel; }
         }
+
+        private bool loaded;
+
+        /// <summary>
+        /// Mono makes a form's window anew when ShowInTaskbar changes and raises Load again; the form
+        /// raises it once, as on Windows.
+        /// </summary>
+        protected override void OnLoad(EventArgs e)
+        {
+            if (loaded)
+                return;
+            loaded = true;
+            base.OnLoad(e);
+        }
     }
 
     /// <summary>

@@ -23,18 +23,11 @@ namespace Dicom.Data
         {
             get { return (uint)Group << 16 | Element; }
         }
-
-        public override string ToString()
-        {
-            return "(" + Group.ToString("X4") + "," + Element.ToString("X4") + ")";
-        }
     }
 
     /// <summary>The tags used by the print SCP.</summary>
     public static class DicomTags
     {
-        public static readonly DicomTag SOPClassUID = new DicomTag(0x0008, 0x0016);
-        public static readonly DicomTag SOPInstanceUID = new DicomTag(0x0008, 0x0018);
         public static readonly DicomTag ReferencedSOPClassUID = new DicomTag(0x0008, 0x1150);
         public static readonly DicomTag ReferencedSOPInstanceUID = new DicomTag(0x0008, 0x1155);
         public static readonly DicomTag PrintPriority = new DicomTag(0x2000, 0x0020);

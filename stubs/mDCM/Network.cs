@@ -52,7 +52,6 @@ namespace Dicom.Network
         bool responded;
 
         public string CallingAE { get; private set; }
-        public string CalledAE { get; private set; }
         public string RemoteIP { get; private set; }
 
         /// <summary>The abstract syntax of an accepted presentation context, or null.</summary>
@@ -71,7 +70,6 @@ namespace Dicom.Network
             {
                 if (!link.ReadRequest()) return;
                 CallingAE = link.CallingAE;
-                CalledAE = link.CalledAE;
                 foreach (PContext pc in link.Contexts)
                     if (Array.IndexOf(Supported, pc.AbstractSyntax) >= 0) pc.AcceptLittleEndian();
                 link.Accept();

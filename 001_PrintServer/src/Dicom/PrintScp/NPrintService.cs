@@ -181,6 +181,11 @@ namespace Dicom.PrintScp
 				LogMan.LogInfo(1, "NPrintService: the main form is not running, print cancel!");
 				return;
 			}
+			if (filmBoxes.Count == 0)
+			{
+				LogMan.LogInfo(1, "PrinterIP=" + _state.CallingIP + "  AETitle=" + _state.CallingAE + "  It does not include image data, print cancel!");
+				return;
+			}
 			if (PaperCountClass.GetPaperCount() <= 0)
 			{
 				LogMan.LogInfo(1, "The film is not available, please contact your supplier!");
