@@ -553,7 +553,8 @@ namespace PrintServer
             // Layout\0007_COLOR_FOOTER_14INX17IN.png. GetImagePath and LoadImage build the same
             // name.
             string fn = basePath + "\\" + FormatInt(m.ModalityID, 4) + "_" + film + "_" + this.cmbFilmSize.Text + ".png";
-            img.Save(fn, ImageFormat.Png);
+            // Written through a managed stream: GDI+ under Mono takes a path with backslashes literally.
+            using (FileStream fs = File.Create(fn)) img.Save(fs, ImageFormat.Png);
         }
         /// <summary>
         /// Builds the same path as SaveImage and LoadImage for the current film size text without
@@ -657,7 +658,7 @@ namespace PrintServer
         /// </summary>
         private Image ReadFile(string fn)
         {
-            Bitmap org = new Bitmap(fn);
+            Bitmap org = new Bitmap(new MemoryStream(File.ReadAllBytes(fn)));
             Bitmap bmp = new Bitmap(org.Width, org.Height);
             Graphics g = Graphics.FromImage(bmp);
             g.DrawImage(org, 0, 0);
@@ -748,7 +749,8 @@ namespace PrintServer
                 }
                 // PrintableArea is in hundredths of an inch, so the new bitmap has one pixel per
                 // hundredth of an inch of the printable area.
-                Bitmap img = GetImage(pd.DefaultPageSettings.PrintableArea, p.FilmSize, isTop);
+                // Mono leaves PrintableArea empty (a zero-sized bitmap would throw); the page bounds stand in there.
+                Bitmap img = GetImage(pd.DefaultPageSettings.PrintableArea.IsEmpty ? pd.DefaultPageSettings.Bounds : pd.DefaultPageSettings.PrintableArea, p.FilmSize, isTop);
                 if (img != null)
                 {
                     pic.Image = img;
@@ -771,7 +773,7 @@ namespace PrintServer
                     }
                     try
                     {
-                        img.Save(filePath, ImageFormat.Png);
+                        using (FileStream fs = File.Create(filePath)) img.Save(fs, ImageFormat.Png);
                         // Tag is set only after a successful write, so Edit and Delete never point
                         // to a file that was not written.
                         pic.Tag = filePath;

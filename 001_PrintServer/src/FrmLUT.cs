@@ -357,12 +357,12 @@ namespace PrintServer
             // forced.
             if (imgs != null)
             {
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(imgs);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(imgs)) System.Runtime.InteropServices.Marshal.ReleaseComObject(imgs);
                 imgs = null;
             }
             if (image != null)
             {
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(image);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(image)) System.Runtime.InteropServices.Marshal.ReleaseComObject(image);
                 image = null;
             }
             GC.Collect();
@@ -774,7 +774,8 @@ namespace PrintServer
             }
             // The dialog is hidden before the database update and the event, so handlers run with
             // the form already off screen.
-            this.Hide();
+            // Closed rather than hidden: under Mono a modal dialog ended by Hide leaves its owner disabled.
+            this.Close();
 
             if (cmbType.SelectedIndex == 0)
             {

@@ -495,7 +495,7 @@ namespace PrintServer
 
             try
             {
-                Image img = Image.FromFile(file);
+                Image img = Image.FromStream(new MemoryStream(File.ReadAllBytes(file)));
                 return img;
             }
             catch (Exception ee)
@@ -1636,12 +1636,7 @@ namespace PrintServer
         private bool IsPrinterOffline(string PrinterDevice)
         {
 
-            string escaped = PrinterDevice.Replace("\\", "\\\\").Replace("'", "\\'");
-            string key = "win32_printer.DeviceId='" + escaped + "'";
-            ManagementObject printer = new ManagementObject(key);
-            printer.Get();
-
-            return (Boolean)(printer.Properties["WorkOffline"].Value);
+            return GetPrintQueue(PrinterDevice).IsOffline;
         }
 
         //取得打印作业状态

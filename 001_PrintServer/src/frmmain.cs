@@ -1629,6 +1629,7 @@ namespace PrintServer
             {
                 ini.WriteValue("内核3", "监听端口", "5043");
             }
+            port3 = ini.GetInt32("内核3", "监听端口", 5043);
             // Recomputed last, because both inputs may have changed above.
             timerPrint.Enabled = isSave || isUseKernel3;
         }
@@ -2934,7 +2935,7 @@ namespace PrintServer
             Process[] all = Process.GetProcesses();
 
             string exePath1 = Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName) + "\\Deamon.exe";
-            exePath1 = exePath1.ToLower().Trim();
+            exePath1 = exePath1.Replace('\\', Path.DirectorySeparatorChar).ToLower().Trim();
             string fn = string.Empty;
 
             foreach (Process var in all)
@@ -3516,7 +3517,7 @@ namespace PrintServer
         {
             Process exe = new Process();
             exe.StartInfo.FileName = obj.ToString();
-            exe.StartInfo.WorkingDirectory = Application.ExecutablePath;
+            exe.StartInfo.WorkingDirectory = Path.GetDirectoryName(Application.ExecutablePath);
             exe.Start();
         }
         /// <summary>

@@ -34,6 +34,18 @@ namespace DevExpress.XtraEditors
             loaded = true;
             base.OnLoad(e);
         }
+
+        /// <summary>
+        /// On Windows a MaximumSize below the current size shrinks the form at once; Mono only keeps
+        /// the value, so the form shrinks itself here.
+        /// </summary>
+        protected override void OnMaximumSizeChanged(EventArgs e)
+        {
+            Size max = MaximumSize;
+            if (!max.IsEmpty && (Width > max.Width || Height > max.Height))
+                Size = new Size(Math.Min(Width, max.Width), Math.Min(Height, max.Height));
+            base.OnMaximumSizeChanged(e);
+        }
     }
 
     /// <summary>
