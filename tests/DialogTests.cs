@@ -5,7 +5,6 @@ using System.Drawing.Printing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using PrintServer.BLL;
 using PrintServer.Model;
@@ -100,75 +99,26 @@ namespace PrintServer.Tests
         [Fact]
         public void PaperSourceStoresWhatWasEntered()
         {
-            bool added = false;
-            string printer = TrayPrinter(ref added);
-            try
+            // .ci/services gives the printer PDF2 a driver with paper trays
+            List<string> printers = PrinterSettings.InstalledPrinters.Cast<string>().ToList();
+            string printer = printers.First(p => new PrinterSettings { PrinterName = p }.PaperSources.Count > 1);
+            PrinterSettings settings = new PrinterSettings();
+            settings.PrinterName = printer;
+            string paper = settings.PaperSizes[0].PaperName;
+            string source = settings.PaperSources[1].SourceName;
+            bool changed = false;
+            using (FrmPaperSource frm = new FrmPaperSource())
             {
-                List<string> printers = PrinterSettings.InstalledPrinters.Cast<string>().ToList();
-                PrinterSettings settings = new PrinterSettings();
-                settings.PrinterName = printer;
-                string paper = settings.PaperSizes[0].PaperName;
-                string source = settings.PaperSources[1].SourceName;
-                bool changed = false;
-                using (FrmPaperSource frm = new FrmPaperSource())
-                {
-                    frm.OnPaperSourceChanged += delegate { changed = true; };
-                    frm.Show();
-                    Select(Field(frm, "cmbPrinter"), printers.IndexOf(printer));
-                    ListView lst = (ListView)Field(frm, "lst");
-                    lst.Items.Cast<ListViewItem>().First(i => i.Text == paper).Selected = true;
-                    Select(Field(frm, "cmbSource"), 2);
-                    Click(frm, "btnSave_Click");
-                }
-                Assert.True(changed);
-                Assert.Contains(PaperSourceEntityBLL.GetListArray(string.Empty), r => r.Printer == printer && r.PaperSize == paper && r.PaperSource == source);
+                frm.OnPaperSourceChanged += delegate { changed = true; };
+                frm.Show();
+                Select(Field(frm, "cmbPrinter"), printers.IndexOf(printer));
+                ListView lst = (ListView)Field(frm, "lst");
+                lst.Items.Cast<ListViewItem>().First(i => i.Text == paper).Selected = true;
+                Select(Field(frm, "cmbSource"), 2);
+                Click(frm, "btnSave_Click");
             }
-            finally
-            {
-                if (added)
-                {
-                    Lpadmin("-x Trays");
-                }
-            }
-        }
-
-        /// <summary>
-        /// An installed printer with at least two paper sources; cups-pdf has none, so when no
-        /// printer has them a cups-pdf queue with a trayed PPD is added for the test.
-        /// </summary>
-        private static string TrayPrinter(ref bool added)
-        {
-            for (int pass = 0; pass < 20; pass++)
-            {
-                foreach (string p in PrinterSettings.InstalledPrinters)
-                {
-                    PrinterSettings s = new PrinterSettings();
-                    s.PrinterName = p;
-                    if (s.PaperSources.Count > 1)
-                    {
-                        return p;
-                    }
-                }
-                if (!added)
-                {
-                    Lpadmin("-p Trays -E -v cups-pdf:/ -m lsb/usr/cupsfilters/Ricoh-PDF_Printer-PDF.ppd");
-                    added = true;
-                }
-                Thread.Sleep(250);
-            }
-            throw new InvalidOperationException("no printer with paper sources");
-        }
-
-        private static void Lpadmin(string args)
-        {
-            ProcessStartInfo info = new ProcessStartInfo("lpadmin", args);
-            info.UseShellExecute = false;
-            info.RedirectStandardError = true;
-            using (Process p = Process.Start(info))
-            {
-                p.StandardError.ReadToEnd();
-                p.WaitForExit();
-            }
+            Assert.True(changed);
+            Assert.Contains(PaperSourceEntityBLL.GetListArray(string.Empty), r => r.Printer == printer && r.PaperSize == paper && r.PaperSource == source);
         }
 
         [Fact]

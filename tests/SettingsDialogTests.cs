@@ -254,7 +254,7 @@ namespace PrintServer.Tests
                     Pick(d, "cmbModality", "10.9.0.1_MOD1");
                     Pick(d, "cmbPrintType", "Grayscale");
                     Pick(d, "cmb14INX17IN_Printer", "PDF2");
-                    Pick(d, "cmb14INX17IN", "A3");
+                    Pick(d, "cmb14INX17IN", "A5");
                     Click(d, "btnSave_Click");
                     Pick(d, "cmbPrintType", "Color");
                     Pick(d, "cmbA4_Printer", "PDF");
@@ -267,7 +267,7 @@ namespace PrintServer.Tests
 
             var loaded = (Dictionary<string, Dictionary<string, PrintSetting>>)f.Field("dictionaryPrintSetting");
             Assert.Equal("PDF2", loaded["10.9.0.1_MOD1"]["14INX17IN_GRAYSCALE"].Printer);
-            Assert.Equal("A3", loaded["10.9.0.1_MOD1"]["14INX17IN_GRAYSCALE"].Paper);
+            Assert.Equal("A5", loaded["10.9.0.1_MOD1"]["14INX17IN_GRAYSCALE"].Paper);
             Assert.Equal("A4", SettingClass.dictionaryPrintSetting["10.9.0.1_MOD1"]["A4_COLOR"].Paper);
             Assert.Equal(24, PrintSettingBLL.GetListArray("Modality.ModalityID=" + m.ModalityID).Count);
 
@@ -279,7 +279,7 @@ namespace PrintServer.Tests
                     Pick(d, "cmbModality", "10.9.0.1_MOD1");
                     Pick(d, "cmbPrintType", "Grayscale");
                     Assert.Equal("PDF2", F<ComboBox>(d, "cmb14INX17IN_Printer").Text);
-                    Assert.Equal("A3", F<ComboBox>(d, "cmb14INX17IN").Text);
+                    Assert.Equal("A5", F<ComboBox>(d, "cmb14INX17IN").Text);
                     Click(d, "btnDeleteModality_Click");
                 });
                 OpenModality();
