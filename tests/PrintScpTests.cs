@@ -64,10 +64,26 @@ namespace PrintServer.Tests
             return Directory.Exists(dir) ? Directory.GetFiles(dir, "*.pdf") : new string[0];
         }
 
+        /// <summary>
+        /// The grey levels of the middle fifth of the PDF's first page, rendered by poppler's pdftoppm.
+        /// </summary>
+        internal static byte[] PageMiddle(string pdf)
+        {
+            string pgm = Path.Combine(Path.GetTempPath(), "page");
+            Process.Start(new ProcessStartInfo("pdftoppm", "-gray -r 20 -singlefile \"" + pdf + "\" " + pgm) { UseShellExecute = false }).WaitForExit();
+            byte[] data = File.ReadAllBytes(pgm + ".pgm");
+            // binary PGM: "P5", width, height, maximum, each after white space, then one byte a pixel
+            string[] header = System.Text.Encoding.ASCII.GetString(data, 0, 20).Split(new[] { ' ', '\n' }, 5);
+            int width = int.Parse(header[1]), height = int.Parse(header[2]), start = data.Length - width * height;
+            return Enumerable.Range(height * 2 / 5, height / 5).SelectMany(y => Enumerable.Range(width * 2 / 5, width / 5).Select(x => data[start + y * width + x])).ToArray();
+        }
+
         [Fact]
         public void FilmIsPrintedCountedAndTakenOff()
         {
             f.Main.Invoke(new MethodInvoker(() => f.Main.IsSave = false));
+            // from 20 films down m_PrintFinish beeps before the job is spooled
+            Assert.True(SettingClass.SavePaperCount(15));
             PrintScp.FilmBoxPrintingEventHandler print = (s, e) => typeof(Frmmain).GetMethod("PrintFilmBoxes", Private).Invoke(f.Main, new object[] { e });
             string[] before = Pdfs();
             int counter = Counter("14INX17IN"), films = SettingClass.GetPaperCount();
@@ -88,6 +104,10 @@ namespace PrintServer.Tests
             for (int i = 0; i < 60 && (pdfs = Pdfs().Except(before).ToArray()).Length == 0; i++)
                 Thread.Sleep(500);
             Assert.NotEmpty(pdfs);
+            Thread.Sleep(1000);
+            // the middle of the page carries the film's gradients on its black ground, not white paper
+            byte[] middle = PageMiddle(pdfs[0]);
+            Assert.True(middle.Min() < 64 && middle.Max() > 192, "grey levels " + middle.Min() + ".." + middle.Max());
             Assert.Empty(unknown);
         }
 

@@ -749,8 +749,7 @@ namespace PrintServer
                 }
                 // PrintableArea is in hundredths of an inch, so the new bitmap has one pixel per
                 // hundredth of an inch of the printable area.
-                // Mono leaves PrintableArea empty (a zero-sized bitmap would throw); the page bounds stand in there.
-                Bitmap img = GetImage(pd.DefaultPageSettings.PrintableArea.IsEmpty ? pd.DefaultPageSettings.Bounds : pd.DefaultPageSettings.PrintableArea, p.FilmSize, isTop);
+                Bitmap img = GetImage(PrinterManager.GetPrintableArea(pd.DefaultPageSettings), p.FilmSize, isTop);
                 if (img != null)
                 {
                     pic.Image = img;

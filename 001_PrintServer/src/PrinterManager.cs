@@ -348,8 +348,8 @@ namespace PrintServer
                 {
                     printer = doc.PrinterSettings.PrinterName.Trim();
                 }
-                RectangleF rec = doc.DefaultPageSettings.PrintableArea;
-                if (rec.Width < doc.DefaultPageSettings.PrintableArea.Height)
+                RectangleF rec = GetPrintableArea(doc.DefaultPageSettings);
+                if (rec.Width < rec.Height)
                 {
                     if (orientation == "PORTRAIT")
                     {
@@ -379,6 +379,15 @@ namespace PrintServer
             GC.Collect();
         }
         #endregion
+        /// <summary>
+        /// The page's printable area; Mono leaves PrintableArea empty, and the whole page, turned with Landscape, stands in there.
+        /// </summary>
+        internal static RectangleF GetPrintableArea(PageSettings ps)
+        {
+            if (!ps.PrintableArea.IsEmpty)
+                return ps.PrintableArea;
+            return ps.Landscape ? new RectangleF(0, 0, ps.PaperSize.Height, ps.PaperSize.Width) : new RectangleF(0, 0, ps.PaperSize.Width, ps.PaperSize.Height);
+        }
         private void SetPaperSource(PrintDocument doc)
         {
             PaperSize p = doc.DefaultPageSettings.PaperSize;
@@ -574,7 +583,7 @@ namespace PrintServer
                     "  分辨率：" + e.Graphics.DpiX + "    打印！");
             }
             
-            RectangleF rect = e.PageSettings.PrintableArea;
+            RectangleF rect = GetPrintableArea(e.PageSettings);
             rect.Width = rect.Width - e.PageSettings.HardMarginX;
             rect.Height = rect.Height - e.PageSettings.HardMarginY;
             rect.Width = rect.Width + rect.Left;
