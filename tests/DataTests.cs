@@ -152,6 +152,14 @@ namespace PrintServer.Tests
         }
 
         [Fact]
+        public void TextIsComparedWithoutCase()
+        {
+            // FrmGroup refuses a new name that a group has in other case, as Access does
+            Assert.True(GroupBLL.Add(new Group { GroupName = "GRP-A" }));
+            Assert.True(GroupBLL.Exists("GroupName='grp-a'"));
+        }
+
+        [Fact]
         public void PaperSourcePerPrinterAndSize()
         {
             Assert.True(PaperSourceEntityBLL.Add(new PaperSourceEntity { Printer = "PDF", PaperSize = "A4", PaperSource = "Tray1" }));

@@ -85,13 +85,31 @@ namespace PrintServer.Tests
         public void LanguageMenuLoadsEveryCaptionAndSavesTheChoice()
         {
             string[] en = Switch("mn_enGB_ItemClick");
-            Assert.Equal("en-GB", SavedLanguage());
+            Assert.Equal("EN-GB", SavedLanguage());
             Assert.Equal("Login", en[0]);
             string[] zh = Switch("mn_zhCHS_ItemClick");
-            Assert.Equal("zh-CHS", SavedLanguage());
+            Assert.Equal("ZH-CHS", SavedLanguage());
             Assert.Equal(en.Length, zh.Length);
             for (int i = 0; i < en.Length; i++)
                 Assert.NotEqual(en[i], zh[i]);
+        }
+
+        [Fact]
+        public void LanguageMenuChoiceIsTheLanguageOfTheLog()
+        {
+            f.Main.Invoke(new MethodInvoker(() => f.Call("mn_enGB_ItemClick", null, null)));
+            try
+            {
+                // a second kernel on the main port is refused with a log line in the chosen language
+                f.Set("_port2", f.Port);
+                f.Call("InitSecondKernel");
+                Assert.Contains("Port " + f.Port + " has been used, please change the listening port!", f.Lines());
+            }
+            finally
+            {
+                f.Set("_port2", f.Port2);
+                f.Main.Invoke(new MethodInvoker(() => f.Call("mn_zhCHS_ItemClick", null, null)));
+            }
         }
     }
 }

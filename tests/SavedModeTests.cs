@@ -116,6 +116,24 @@ namespace PrintServer.Tests
         }
 
         [Fact]
+        public void SmartQueuePrintsFilmWithoutFixedPrinter()
+        {
+            f.Mode(true, false);
+            // CT01 has no print setting: the default printer, as for a setting that names a group
+            Session s = f.Receive();
+            f.Set("isSmartPrint", true);
+            try
+            {
+                f.Call("DoPrint");
+            }
+            finally
+            {
+                f.Set("isSmartPrint", false);
+            }
+            Assert.Equal("已打印", Row(s.SessionUID)["PrintStatus"]);
+        }
+
+        [Fact]
         public void SessionWithoutFileFails()
         {
             f.Mode(true, false);

@@ -19,7 +19,8 @@ namespace PrintServer.Tests
     /// <summary>
     /// The main form run as Program.Main runs it behind the dongle check, loaded with the main listener and
     /// the second kernel each on a free port, over a fresh database, 100 films and direct printing; its log
-    /// lines are caught.
+    /// lines are caught. The second kernel's print requests enter just behind the dongle check, which ends
+    /// the process here (Frmmain.HasFilmToPrint instead of CheckPrintRequest).
     /// </summary>
     public class MainFormFixture : IDisposable
     {
@@ -52,6 +53,7 @@ namespace PrintServer.Tests
             ui.IsBackground = true;
             ui.Start();
             Assert.True(loaded.WaitOne(30000));
+            Dicom.PrintScp.NPrintService.CheckPrintRequest = (Func<PrintScp.FilmBoxPrintingEventArgs, bool>)Delegate.CreateDelegate(typeof(Func<PrintScp.FilmBoxPrintingEventArgs, bool>), Main, "HasFilmToPrint");
         }
 
         public static int FreePort()

@@ -244,6 +244,24 @@ namespace PrintServer.Tests
         }
 
         [Fact]
+        public void OptionsAtTheirMaximumComeBackAsThemselves()
+        {
+            IniClass ini = new IniClass(Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName) + "\\DcmPrintServer.ini");
+            ini.WriteValue("选项", "定时锁定", "30");
+            ini.WriteValue("选项", "延时多少秒启动", "150");
+            ini.WriteValue("选项", "删除几天前的数据", "30");
+            using (FrmOption frm = new FrmOption())
+            {
+                Assert.Equal(30, F<NumericUpDown>(frm, "spnLock").Value);
+                Assert.Equal(150, F<NumericUpDown>(frm, "spnDelay").Value);
+                Assert.Equal(30, F<NumericUpDown>(frm, "spnDeleteDays").Value);
+            }
+            ini.WriteValue("选项", "延时多少秒启动", "0");
+            f.Main.Invoke(new MethodInvoker(() => f.Call("Init")));
+            Assert.Equal(30 * 60000, ((System.Windows.Forms.Timer)f.Field("timer")).Interval);
+        }
+
+        [Fact]
         public void PrintSettingSavedForDeviceAndSizeAndLoaded()
         {
             Modality m = AddDevice("10.9.0.1", "MOD1");
@@ -287,6 +305,31 @@ namespace PrintServer.Tests
             Assert.Empty(ModalityBLL.GetListArray("IP='10.9.0.1'"));
             Assert.Empty(PrintSettingBLL.GetListArray("Modality.ModalityID=" + m.ModalityID));
             Assert.DoesNotContain((List<Modality>)f.Field("hosts"), x => x.ModalityID == m.ModalityID);
+        }
+
+        [Fact]
+        public void PaperSourceChangeIsTakenUp()
+        {
+            // paper sources belong to the high edition, which only the dongle reports; the test begins behind
+            // that check, where FrmModality's IsPaperSourceChanged has both maps reloaded
+            Verify.IsHightEdition = true;
+            try
+            {
+                Assert.True(PaperSourceEntityBLL.Add(new PaperSourceEntity { Printer = "PDF2", PaperSize = "A4", PaperSource = "Tray3" }));
+                f.Call("InitPaperSource");
+                SettingClass.InitPaperSource();
+                Assert.True(PaperSourceEntityBLL.Delete("PDF2", "Tray3"));
+                Assert.True(PaperSourceEntityBLL.Add(new PaperSourceEntity { Printer = "PDF2", PaperSize = "A4", PaperSource = "Tray4" }));
+                f.Call("InitPaperSource");
+                SettingClass.InitPaperSource();
+                Assert.Equal("TRAY4", ((Dictionary<string, Dictionary<string, string>>)f.Field("DicPaperSource"))["PDF2"]["A4"]);
+                Assert.Equal("TRAY4", SettingClass.DicPaperSource["PDF2"]["A4"]);
+            }
+            finally
+            {
+                Verify.IsHightEdition = false;
+                PaperSourceEntityBLL.Delete("PDF2", "Tray4");
+            }
         }
 
         [Fact]

@@ -787,8 +787,9 @@ namespace PrintServer
 				num = 5;
 			}
             // Values above the spinner maximum wrap instead of clamping: a stored 45 becomes 45 %
-            // 30 = 15 minutes.
-            num %= (int)this.spnLock.Properties.MaxValue;
+            // 30 = 15 minutes, while 30 stays 30.
+            if (num > (int)this.spnLock.Properties.MaxValue)
+                num %= (int)this.spnLock.Properties.MaxValue;
             this.spnLock.Value = (decimal)num;
 			isSave = false;
 			bool.TryParse(iniClass.GetString("选项", "存储最后的打印图像", "False"), out isSave);
@@ -819,7 +820,8 @@ namespace PrintServer
 				num = 0;
 			}
             // Same wrap for the delay, whose maximum is 150: a stored 200 becomes 50 seconds.
-            num %= (int)this.spnDelay.Properties.MaxValue;
+            if (num > (int)this.spnDelay.Properties.MaxValue)
+                num %= (int)this.spnDelay.Properties.MaxValue;
             this.spnDelay.Value = num;
 			text2 = iniClass.GetString("选项", "删除几天前的数据", "15").Trim();
 			num = 15;
@@ -827,8 +829,9 @@ namespace PrintServer
 			{
 				num = 15;
 			}
-            // Delete-days wraps at 30, so a stored 31 becomes 1.
-            num %= (int)this.spnDeleteDays.Properties.MaxValue;
+            // Delete-days wraps above 30, so a stored 31 becomes 1.
+            if (num > (int)this.spnDeleteDays.Properties.MaxValue)
+                num %= (int)this.spnDeleteDays.Properties.MaxValue;
             this.spnDeleteDays.Value = num;
 			decimal d = (decimal)iniClass.GetDouble("选项", "实际使用纸张的百分比", 0.99000000953674316);
 			// Values above 1 are treated as percentages: a stored 99 becomes 0.99.

@@ -142,8 +142,9 @@ namespace PrintServer
 			
 			Dictionary<string, string> dic = new Dictionary<string, string>();
 			
-			// The outer dictionary is not cleared here, so a second call adds to the earlier
-			// entries; for a printer and paper size already present the first tray wins.
+			// The outer dictionary is cleared first, so a reload leaves it as the table is; for a
+			// printer and paper size in several trays the first tray wins.
+			DicPaperSource.Clear();
 			foreach(PaperSourceEntity pp in listPaperSource)
 			{
 				if(DicPaperSource.ContainsKey(pp.Printer.ToUpper().Trim()))

@@ -819,8 +819,8 @@ namespace PrintServer
         /// Maps a session to the printer chosen for its device, film size and print type, returned
         /// upper-case and trimmed. An empty print type is read as GRAYSCALE, to match the inner
         /// keys built by LoadDictionaryPrintSetting. The method returns empty when no setting
-        /// exists and also when the setting names a printer group, so CanPrint returns false for
-        /// sessions that map to a group.
+        /// exists and also when the setting names a printer group, so CanPrint lets sessions that
+        /// map to the default printer or to a group print at once.
         /// </summary>
         private string GetPrinter(PrintServer.Model.Session session)
         {
@@ -854,15 +854,16 @@ namespace PrintServer
 
         }
         /// <summary>
-        /// True only when a printer was found and its Windows queue reports zero jobs. A printer
-        /// whose queue cannot be found counts as zero jobs and so is allowed.
+        /// True when the session has no one fixed printer (the default printer, or a group's least
+        /// busy member), or when its printer's Windows queue reports zero jobs. A printer whose
+        /// queue cannot be found counts as zero jobs and so is allowed.
         /// </summary>
         private bool CanPrint(PrintServer.Model.Session session)
         {
             string printer = GetPrinter(session);
             if (printer.Trim() == string.Empty)
             {
-                return false;
+                return true;
             }
             int count = GetPrinterJobsCount(printer);
             if (count > 0)
@@ -1556,15 +1557,16 @@ namespace PrintServer
 
             //定时锁定
             string s = ini.GetString("选项", "定时锁定", "5").Trim();
-            // Auto-lock delay in minutes, taken modulo 30; results of 0 or below reset to 5 and
-            // are written back. Examples: 45 becomes 15, 30 becomes 0 and then 5, and -3 becomes
-            // 5, so the delay always ends up between 1 and 29 minutes.
+            // Auto-lock delay in minutes, taken modulo 30 above 30; results of 0 or below reset to 5
+            // and are written back. Examples: 45 becomes 15, 30 stays 30, 60 becomes 0 and then 5,
+            // and -3 becomes 5, so the delay always ends up between 1 and 30 minutes.
             int ints = 5;
             if (!int.TryParse(s, out ints))
             {
                 ints = 5;
             }
-            ints = ints % 30;
+            if (ints > 30)
+                ints = ints % 30;
             if (ints <= 0)
             {
                 ints = 5;
@@ -1759,6 +1761,7 @@ namespace PrintServer
                     LogMan.LogInfo(LogType, "端口 " + _port2 + " 被占用，请修改监听端口！");
                 return;
             }
+            NPrintService.CheckPrintRequest = CheckPrintRequest;
             this._server = new DcmServer<NPrintService>();
             this._server.AddPort(_port2, DcmSocketType.TCP);
             this._server.Start();
@@ -1882,6 +1885,7 @@ namespace PrintServer
                 return;
             List<PrintServer.Model.PaperSourceEntity> ls = PrintServer.BLL.PaperSourceEntityBLL.GetListArray(string.Empty);
             Dictionary<string, string> dt = new Dictionary<string, string>();
+            DicPaperSource.Clear();
             foreach (var pr in ls)
             {
                 if (DicPaperSource.ContainsKey(pr.Printer.ToUpper().Trim()))
@@ -2169,6 +2173,28 @@ namespace PrintServer
                 lsNewModalitys.Remove(key);
                 return;
             }
+            if (!CheckPrintRequest(e))
+                return;
+            // In multithread mode each request gets its own AboveNormal background thread, so
+            // several requests can print at the same time.
+            if (this.isMultiThreadPrint)
+            {
+                Thread td = new Thread(() => { PrintFilmBoxes(e); });
+                td.Priority = ThreadPriority.AboveNormal;
+                td.IsBackground = true;
+                td.Start();
+            }
+            else
+            {
+                PrintFilmBoxes(e);
+            }
+
+        }
+        /// <summary>
+        /// The checks every print request passes, the second kernel's too: the dongle, then HasFilmToPrint.
+        /// </summary>
+        internal bool CheckPrintRequest(PrintScp.FilmBoxPrintingEventArgs e)
+        {
             if ("EN-GB" == lang)
                 LogMan.LogInfo(_logType, "PrinterIP=" + e.PrinterIP + "  AETitle=" + e.PrinterAE + "  Start printing!");
             else
@@ -2178,13 +2204,20 @@ namespace PrintServer
                 Verify.CloseDog();
                 Environment.Exit(0);
             }
+            return HasFilmToPrint(e);
+        }
+        /// <summary>
+        /// Refuses a request without film boxes, or when no film is left (on the card, or in the count file).
+        /// </summary>
+        internal bool HasFilmToPrint(PrintScp.FilmBoxPrintingEventArgs e)
+        {
             if (e.FilmBoxes.Count == 0)
             {
                 if ("EN-GB" == lang)
                     LogMan.LogInfo(_logType, "PrinterIP=" + e.PrinterIP + "  AETitle=" + e.PrinterAE + " It does not include image data, print cancel!");
                 else
                     LogMan.LogInfo(_logType, "PrinterIP=" + e.PrinterIP + "  AETitle=" + e.PrinterAE + "  的设备发出打印的指令中不包含图像数据，打印取消！");
-                return;
+                return false;
             }
             int intReturn = 0;
 
@@ -2232,22 +2265,9 @@ namespace PrintServer
                     LogMan.LogInfo(_logType, "The film is not available, please contact your supplier!");
                 else
                     LogMan.LogInfo(_logType, "可用胶片数为 0，请与供应商联系！");
-                return;
+                return false;
             }
-            // In multithread mode each request gets its own AboveNormal background thread, so
-            // several requests can print at the same time.
-            if (this.isMultiThreadPrint)
-            {
-                Thread td = new Thread(() => { PrintFilmBoxes(e); });
-                td.Priority = ThreadPriority.AboveNormal;
-                td.IsBackground = true;
-                td.Start();
-            }
-            else
-            {
-                PrintFilmBoxes(e);
-            }
-
+            return true;
         }
         /// <summary>
         /// Handles one print request's film boxes in order. A box without images is skipped. In
@@ -3035,6 +3055,8 @@ namespace PrintServer
                 }
                 CreateUserClosedFile();
             }
+            // The tray icon is taken down before the window; left visible it makes Mono crash or hang on exit.
+            notifyIcon.Visible = false;
             if (this._server != null)
             {
                 this._server.Stop();
@@ -3542,7 +3564,7 @@ namespace PrintServer
         /// </summary>
         private void mn_enGB_ItemClick(object sender, ItemClickEventArgs e)
         {
-            this.Lang = "en-GB";
+            this.Lang = "EN-GB";
             this.barLang.Caption = this.mn_enGB.Caption;
             SaveLang();
         }
@@ -3552,7 +3574,7 @@ namespace PrintServer
         /// </summary>
         private void mn_zhCHS_ItemClick(object sender, ItemClickEventArgs e)
         {
-            this.Lang = "zh-CHS";
+            this.Lang = "ZH-CHS";
             this.barLang.Caption = this.mn_zhCHS.Caption;
             SaveLang();
         }

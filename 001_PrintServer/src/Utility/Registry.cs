@@ -1,5 +1,5 @@
 /*
- * 注册表操作：关闭 UAC、开机自动运行。失败（如无权限）只记录，不抛出异常。
+ * 注册表操作：关闭 UAC、开机自动运行。关闭 UAC 失败（如无权限）只记录；开机自动运行的失败由调用者处理。
  */
 using System;
 using System.Diagnostics;
@@ -32,23 +32,16 @@ namespace PrintServer.Utility
         /// </summary>
         public static void SetAutoRun(string name, string path, bool isAutoRun)
         {
-            try
+            using (RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run"))
             {
-                using (RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run"))
+                if (isAutoRun)
                 {
-                    if (isAutoRun)
-                    {
-                        key.SetValue(name, "\"" + path + "\"");
-                    }
-                    else
-                    {
-                        key.DeleteValue(name, false);
-                    }
+                    key.SetValue(name, "\"" + path + "\"");
                 }
-            }
-            catch (Exception ex)
-            {
-                Trace.WriteLine("SetAutoRun: " + ex.Message);
+                else
+                {
+                    key.DeleteValue(name, false);
+                }
             }
         }
     }

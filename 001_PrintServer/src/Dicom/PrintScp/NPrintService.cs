@@ -27,6 +27,12 @@ namespace Dicom.PrintScp
 		const string BasicColorImageBox = "1.2.840.10008.5.1.1.4.1";
 
 		/// <summary>
+		/// The main listener's checks of a print request (Frmmain.CheckPrintRequest: the dongle, film boxes,
+		/// films left), handed on by Frmmain when it starts the second kernel.
+		/// </summary>
+		public static Func<PrintServer.PrintScp.FilmBoxPrintingEventArgs, bool> CheckPrintRequest;
+
+		/// <summary>
 		/// Made by the N-CREATE of the film session; null before it.
 		/// </summary>
 		NPrintState _state;
@@ -161,7 +167,7 @@ namespace Dicom.PrintScp
 		}
 
 		/// <summary>
-		/// Prints each film box with images as Frmmain.PrintFilmBoxes does, with SettingClass's
+		/// After CheckPrintRequest, prints each film box with images as Frmmain.PrintFilmBoxes does, with SettingClass's
 		/// settings, or with SettingClass.IsSave saves it through Frmmain.SaveSession for the print
 		/// timer. Frmmain.m_PrintFinish counts each sheet. The job ends DONE when every box reached the
 		/// printer, PENDING (QUEUED) when saved, FAILURE otherwise.
@@ -175,22 +181,13 @@ namespace Dicom.PrintScp
 				if (f is Frmmain)
 					main = (Frmmain)f;
 			}
-			LogMan.LogInfo(1, "PrinterIP=" + _state.CallingIP + "  AETitle=" + _state.CallingAE + "  Start printing!");
 			if (main == null)
 			{
 				LogMan.LogInfo(1, "NPrintService: the main form is not running, print cancel!");
 				return;
 			}
-			if (filmBoxes.Count == 0)
-			{
-				LogMan.LogInfo(1, "PrinterIP=" + _state.CallingIP + "  AETitle=" + _state.CallingAE + "  It does not include image data, print cancel!");
+			if (!CheckPrintRequest(new PrintServer.PrintScp.FilmBoxPrintingEventArgs(filmBoxes, _state.CallingIP, _state.CallingAE, string.Empty, string.Empty)))
 				return;
-			}
-			if (PaperCountClass.GetPaperCount() <= 0)
-			{
-				LogMan.LogInfo(1, "The film is not available, please contact your supplier!");
-				return;
-			}
 			int count = 0;
 			int printed = 0;
 			foreach (DicomDataSet filmBox in filmBoxes)
