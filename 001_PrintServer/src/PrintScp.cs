@@ -423,7 +423,6 @@ namespace PrintServer
                                 continue;
                             }
                             dds.Attributes.Add(attr.Group, attr.Element, attr.Value);
-                            Application.DoEvents();
                         }
                           LogDetail("N-CREATE  7 SOP_BasicFilmBox  ds.Attributes.Add(a.Group, a.Element, a.Value);[OK]");
                         //创建ImageBox
@@ -449,7 +448,6 @@ namespace PrintServer
 
                                 pdsimages.Add(currentDataset);
 
-                                Application.DoEvents();
                             }
 
                             dds.Attributes.Add(0x2010, 0x0510, pdsimages);
@@ -499,7 +497,6 @@ namespace PrintServer
                                                 continue;
                                             }
                                             dds.Attributes.Add(attr.Group, attr.Element, attr.Value);
-                                            Application.DoEvents();
                                         }
                                     }
                                 }
@@ -589,7 +586,6 @@ namespace PrintServer
                             continue;
                         }
                         dds.Attributes.Add(attr.Group, attr.Element, attr.Value);
-                        Application.DoEvents();
 
 
                     }
