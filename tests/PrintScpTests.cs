@@ -112,6 +112,94 @@ namespace PrintServer.Tests
         }
 
         [Fact]
+        public void MirroredLandscapeFilmWithOneLayoutImageIsPrinted()
+        {
+            f.Main.Invoke(new MethodInvoker(() => f.Main.IsSave = false));
+            Assert.True(SettingClass.SavePaperCount(50));
+            Modality ct = ModalityBLL.GetListArray("AETitle='CT01'").Single();
+            string layout = Path.Combine(Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName), "Layout");
+            Directory.CreateDirectory(layout);
+            PrintScp.FilmBoxPrintingEventHandler print = (s, e) => typeof(Frmmain).GetMethod("PrintFilmBoxes", Private).Invoke(f.Main, new object[] { e });
+            int counter = Counter("14INX17IN");
+            f.Set("isFlipPrint", true);
+            f.Set("IS_LANDSCAPE_HEADER", true);
+            ps.FilmBoxPrinting += print;
+            try
+            {
+                // mirrored, each side shows the other side's image, which is missing here
+                foreach (string kind in new[] { "HOSPITALNAME", "FOOTER" })
+                {
+                    string file = Path.Combine(layout, ct.ModalityID.ToString("D4") + "_MONO_" + kind + "_14INX17IN.png");
+                    using (System.Drawing.Bitmap b = new System.Drawing.Bitmap(200, 30))
+                    using (FileStream fs = File.Create(file))
+                    {
+                        b.Save(fs, System.Drawing.Imaging.ImageFormat.Png);
+                    }
+                    try
+                    {
+                        Film("-c CT01 -o LANDSCAPE");
+                    }
+                    finally
+                    {
+                        File.Delete(file);
+                    }
+                }
+            }
+            finally
+            {
+                ps.FilmBoxPrinting -= print;
+                f.Set("isFlipPrint", false);
+            }
+            Assert.Equal(counter + 2, Counter("14INX17IN"));
+        }
+
+        private static string Shell(string command)
+        {
+            using (Process p = Process.Start(new ProcessStartInfo("bash", "-c \"" + command + "\"") { UseShellExecute = false, RedirectStandardOutput = true }))
+            {
+                string output = p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+                return output;
+            }
+        }
+
+        [Fact]
+        public void GroupWhosePrintersAreAllPrintingStillGetsOne()
+        {
+            // two queues whose first job waits for a printer that does not answer, so both stay "now printing"
+            Shell("for p in BUSY1 BUSY2; do lpadmin -p $p -E -v socket://127.0.0.1:9 -m lsb/usr/cups-pdf/CUPS-PDF_opt.ppd; echo film | lp -d $p; done 2>/dev/null");
+            try
+            {
+                for (int i = 0; i < 40 && Shell("LC_ALL=C lpstat -p").Split('\n').Count(x => x.Contains("now printing")) < 2; i++)
+                    Thread.Sleep(250);
+                Type type = typeof(Frmmain).Assembly.GetType("PrintServer.PrinterManager");
+                using (IDisposable pm = (IDisposable)Activator.CreateInstance(type, f.Main))
+                {
+                    object printer = type.GetMethod("GetPrinterByJobsCountMinium", Private).Invoke(pm, new object[] { new List<string> { "BUSY1", "BUSY2" } });
+                    Assert.Equal("BUSY1", printer);
+                }
+            }
+            finally
+            {
+                Shell("cancel -a BUSY1 BUSY2; lpadmin -x BUSY1; lpadmin -x BUSY2");
+            }
+        }
+
+        [Fact]
+        public void FilmsSentAtOnceFromOneDeviceAreAllTaken()
+        {
+            // three associations from CT01 overlap; the end of one leaves the others' films alone
+            string script = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(PrintScpTests).Assembly.Location), "../../../../shared/print-film"));
+            Process[] senders = Enumerable.Range(0, 3).Select(i => Process.Start(new ProcessStartInfo("bash", script + " -h 127.0.0.1 -p " + f.Port + " -c CT01 -l 3 3") { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true })).ToArray();
+            foreach (Process p in senders)
+            {
+                string output = p.StandardOutput.ReadToEnd() + p.StandardError.ReadToEnd();
+                Assert.True(p.WaitForExit(60000));
+                Assert.DoesNotContain("\nE: ", "\n" + output);
+            }
+        }
+
+        [Fact]
         public void ImageBoxesPerDisplayFormat()
         {
             MethodInfo count = typeof(PrintScp).GetMethod("GetImagesCount", Private);

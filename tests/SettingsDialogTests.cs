@@ -264,7 +264,7 @@ namespace PrintServer.Tests
         [Fact]
         public void PrintSettingSavedForDeviceAndSizeAndLoaded()
         {
-            Modality m = AddDevice("10.9.0.1", "MOD1");
+            Modality m = AddDevice("10.9.0.1", "MOD1"), empty = AddDevice("10.9.0.2", "MOD2");
             UI(() =>
             {
                 When<FrmModality>(d =>
@@ -273,6 +273,7 @@ namespace PrintServer.Tests
                     Pick(d, "cmbPrintType", "Grayscale");
                     Pick(d, "cmb14INX17IN_Printer", "PDF2");
                     Pick(d, "cmb14INX17IN", "A5");
+                    Pick(d, "cmb8INX10IN", "A5");
                     Click(d, "btnSave_Click");
                     Pick(d, "cmbPrintType", "Color");
                     Pick(d, "cmbA4_Printer", "PDF");
@@ -298,6 +299,11 @@ namespace PrintServer.Tests
                     Pick(d, "cmbPrintType", "Grayscale");
                     Assert.Equal("PDF2", F<ComboBox>(d, "cmb14INX17IN_Printer").Text);
                     Assert.Equal("A5", F<ComboBox>(d, "cmb14INX17IN").Text);
+                    // a device with nothing saved shows the default paper, also beside the default printer
+                    Assert.Equal("A5", F<ComboBox>(d, "cmb8INX10IN").Text);
+                    Pick(d, "cmbModality", "10.9.0.2_MOD2");
+                    Assert.Equal("默认纸张", F<ComboBox>(d, "cmb8INX10IN").Text);
+                    Pick(d, "cmbModality", "10.9.0.1_MOD1");
                     Click(d, "btnDeleteModality_Click");
                 });
                 OpenModality();
@@ -305,6 +311,7 @@ namespace PrintServer.Tests
             Assert.Empty(ModalityBLL.GetListArray("IP='10.9.0.1'"));
             Assert.Empty(PrintSettingBLL.GetListArray("Modality.ModalityID=" + m.ModalityID));
             Assert.DoesNotContain((List<Modality>)f.Field("hosts"), x => x.ModalityID == m.ModalityID);
+            Assert.True(ModalityBLL.Delete(empty.ModalityID));
         }
 
         [Fact]
@@ -400,6 +407,7 @@ namespace PrintServer.Tests
                     Pick(d, "cmbModality", "127.0.0.1_LUTCT");
                     When<FrmLUT>(l =>
                     {
+                        Assert.Equal("灰阶胶片", F<ComboBox>(l, "cmbType").Items[0].ToString());
                         PictureBox pic = F<PictureBox>(l, "pic");
                         before = Mean((Bitmap)pic.Image);
                         F<ImageCurve>(l, "imageCurve").SetKeyPoints(new List<Point> { new Point(0, 264), new Point(133, 40), new Point(266, 0) });
@@ -411,7 +419,8 @@ namespace PrintServer.Tests
                     Click(d, "btnLut_Click");
                     Assert.True(File.Exists(lut));
                     Assert.Equal("TestLut", ModalityBLL.GetListArray("IP='127.0.0.1'").Single().Lut);
-                    Assert.True(((Dictionary<string, int[]>)f.Field("dicLut")).ContainsKey("TestLut"));
+                    // one entry for each grey level
+                    Assert.Equal(256, ((Dictionary<string, int[]>)f.Field("dicLut"))["TestLut"].Length);
                     Assert.Equal("TestLut", ((List<Modality>)f.Field("hosts")).Single(x => x.ModalityID == m.ModalityID).Lut);
 
                     // reopened, the device's LUT is chosen; the Delete key removes it
@@ -468,6 +477,12 @@ namespace PrintServer.Tests
                     Assert.Equal("14INX17IN", F<ComboBox>(h, "cmbFilmSize").Text);
                     Click(h, "btn_mono_hospitalname_new_Click");
                     created = F<PictureBox>(h, "pic_mono_hospitalname").Image != null;
+                    // the new file edited in another program, and OK pressed without Refresh
+                    using (Bitmap edited = new Bitmap(120, 30))
+                    using (FileStream file = File.Create((string)F<PictureBox>(h, "pic_mono_hospitalname").Tag))
+                    {
+                        edited.Save(file, System.Drawing.Imaging.ImageFormat.Png);
+                    }
                     When<Form>(dlg =>
                     {
                         // Mono's open-file dialog: the path typed into its file name box, then Open
@@ -496,16 +511,20 @@ namespace PrintServer.Tests
                 }
             });
             Assert.True(created);
-            Image header = PageImage(m, "HOSPITALNAME");
-            Assert.NotNull(header);
-            Assert.True(header.Width > 0 && header.Height > 0);
+            Assert.Equal(new Size(120, 30), PageImage(m, "HOSPITALNAME").Size);
             Assert.Equal(new Size(300, 40), PageImage(m, "FOOTER").Size);
 
+            string blocked = Path.Combine(Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName), "Layout", m.ModalityID.ToString("D4") + "_COLOR_FOOTER_14INX17IN.png");
             UI(() =>
             {
                 When<FrmHeader>(h =>
                 {
                     Pick(h, "cmbModality", "10.9.0.3_HDR1");
+                    // an opened image whose file cannot be written is reported
+                    F<PictureBox>(h, "pic_color_footer").Image = new Bitmap(10, 10);
+                    Directory.CreateDirectory(blocked);
+                    Click(h, "btnOk_Click");
+                    Directory.Delete(blocked);
                     Click(h, "btn_mono_hospitalname_del_Click");
                     Click(h, "btn_mono_footer_del_Click");
                 });
@@ -514,6 +533,7 @@ namespace PrintServer.Tests
                     frm.ShowDialog(f.Main);
                 }
             });
+            Assert.Contains(messages, x => x.Contains("_COLOR_FOOTER_14INX17IN.png"));
             Assert.Null(PageImage(m, "HOSPITALNAME"));
             Assert.Null(PageImage(m, "FOOTER"));
         }

@@ -66,7 +66,7 @@ namespace PrintServer
         {
             String curLang = String.Empty;
 
-            curLang = lang;
+            curLang = lang.Trim();
             if (lang.Trim() == String.Empty)
                 curLang = "zh-CHS";
             if (lang.Trim().ToUpper() != "ZH-CHS" && lang.Trim().ToUpper() != "EN-GB")

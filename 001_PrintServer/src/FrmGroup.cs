@@ -58,10 +58,9 @@ namespace PrintServer
         private void SetLanguage()
         {
             string sLanguage = string.Empty;
-            sLanguage = lang;
-            // An empty or unknown name falls back to zh-CHS, so "en-US" or "EN-gb " resolves to
-            // zh-CHS; only a name that already matches ZH-CHS or EN-GB, ignoring case, is used as
-            // given.
+            sLanguage = lang.Trim();
+            // An empty or unknown name falls back to zh-CHS, so "en-US" resolves to zh-CHS; a name
+            // that matches ZH-CHS or EN-GB, ignoring case and spaces, is used trimmed.
             if (lang.Trim() == string.Empty)
             {
                 sLanguage = "zh-CHS";

@@ -105,7 +105,7 @@ namespace PrintServer
         private void SetLanguage()
         {
             string culture = string.Empty;
-            culture = lang;
+            culture = lang.Trim();
             // Only zh-CHS and en-GB are accepted, in any letter case; blank or any other value
             // falls back to zh-CHS.
             if (lang.Trim() == string.Empty)
@@ -175,6 +175,7 @@ namespace PrintServer
             RES_CREATE_FOLDER_ERROR = manager.GetString("RES_CREATE_FOLDER_ERROR");
             RES_IMAGE_EXIST_CREATE_NEW = manager.GetString("RES_IMAGE_EXIST_CREATE_NEW");
             RES_SAVE_IMAGE_ERROR = manager.GetString("RES_SAVE_IMAGE_ERROR");
+            RES_NO_PRINTSETTING = manager.GetString("RES_NO_PRINTSETTING");
         }
         #endregion
         /// <summary>
@@ -405,7 +406,7 @@ namespace PrintServer
         private void btn_color_hospitalname_del_Click(object sender, EventArgs e)
         {
             // Deletion asks for confirmation with No as the default button. A missing file just
-            // clears the picture. A failed delete is ignored, and the picture is cleared anyway.
+            // clears the picture. A failed delete is reported, and the picture and file stay.
             string fn = this.pic_color_hospitalname.Tag.ToString();
             if (File.Exists(fn))
             {
@@ -425,6 +426,8 @@ namespace PrintServer
                 catch (Exception ex)
                 {
                     ex.ToString();
+                    XtraMessageBox.Show(ex.Message, RES_ERROR, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return;
                 }
                 this.pic_color_hospitalname.Image = null;
             }
@@ -452,6 +455,8 @@ namespace PrintServer
                 catch (Exception ex)
                 {
                     ex.ToString();
+                    XtraMessageBox.Show(ex.Message, RES_ERROR, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return;
                 }
                 this.pic_color_footer.Image = null;
             }
@@ -477,6 +482,8 @@ namespace PrintServer
                 catch (Exception ex)
                 {
                     ex.ToString();
+                    XtraMessageBox.Show(ex.Message, RES_ERROR, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return;
                 }
                 this.pic_mono_hospitalname.Image = null;
             }
@@ -502,6 +509,8 @@ namespace PrintServer
                 catch (Exception ex)
                 {
                     ex.ToString();
+                    XtraMessageBox.Show(ex.Message, RES_ERROR, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return;
                 }
                 this.pic_mono_footer.Image = null;
             }
@@ -546,15 +555,24 @@ namespace PrintServer
         private void SaveImage(Image img, Modality m, string film)
         {
             // An empty slot is skipped, so saving never deletes an existing file; removal happens
-            // only through the delete buttons.
-            if (img == null) { return; }
+            // only through the delete buttons. An image read from its file, or already written to
+            // it, is skipped too, so edits made to the file in another program are kept.
+            if (img == null || img.Tag != null) { return; }
             string basePath = Path.GetDirectoryName(System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName) + "\\Layout";
             // Example: modality ID 7, slot COLOR_FOOTER and film size 14INX17IN give
             // Layout\0007_COLOR_FOOTER_14INX17IN.png. GetImagePath and LoadImage build the same
             // name.
             string fn = basePath + "\\" + FormatInt(m.ModalityID, 4) + "_" + film + "_" + this.cmbFilmSize.Text + ".png";
             // Written through a managed stream: GDI+ under Mono takes a path with backslashes literally.
-            using (FileStream fs = File.Create(fn)) img.Save(fs, ImageFormat.Png);
+            try
+            {
+                using (FileStream fs = File.Create(fn)) img.Save(fs, ImageFormat.Png);
+            }
+            catch (Exception ex)
+            {
+                XtraMessageBox.Show(RES_SAVE_IMAGE_ERROR + "\n" + fn + "\n" + ex.Message,
+                    RES_ERROR, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
         }
         /// <summary>
         /// Builds the same path as SaveImage and LoadImage for the current film size text without
@@ -661,9 +679,11 @@ namespace PrintServer
             Bitmap org = new Bitmap(new MemoryStream(File.ReadAllBytes(fn)));
             Bitmap bmp = new Bitmap(org.Width, org.Height);
             Graphics g = Graphics.FromImage(bmp);
-            g.DrawImage(org, 0, 0);
+            // Drawn at its pixel size, whatever resolution the file gives.
+            g.DrawImage(org, 0, 0, org.Width, org.Height);
             g.Dispose();
             org.Dispose();
+            bmp.Tag = fn;
             return bmp;
         }
         /// <summary>
@@ -776,6 +796,7 @@ namespace PrintServer
                         // Tag is set only after a successful write, so Edit and Delete never point
                         // to a file that was not written.
                         pic.Tag = filePath;
+                        img.Tag = filePath;
                     }
                     catch (Exception ex)
                     {

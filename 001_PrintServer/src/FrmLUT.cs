@@ -667,6 +667,8 @@ namespace PrintServer
             // A zero handle means no bitmap was produced, so the previous preview stays on screen.
             if (ptr.ToInt32() == 0) return;
             Bitmap bmp = Bitmap.FromHbitmap(ptr);
+            // The previous preview is released, since a drag makes one bitmap per level change.
+            if (pic.Image != null) pic.Image.Dispose();
             pic.Image = bmp;
         }
 
@@ -811,9 +813,9 @@ namespace PrintServer
                     exp.ToString();
                 }
             }
-            // Writing starts at offset zero and puts one integer per line; a typical file
-            // therefore has 256 level lines followed by two lines per key point.
-            System.IO.FileStream fs = new System.IO.FileStream(filename, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write);
+            // The file is emptied and written from offset zero, one integer per line; a typical
+            // file therefore has 256 level lines followed by two lines per key point.
+            System.IO.FileStream fs = new System.IO.FileStream(filename, System.IO.FileMode.Create, System.IO.FileAccess.Write);
             System.IO.StreamWriter sw = new System.IO.StreamWriter(fs);
             sw.Flush();
             sw.BaseStream.Seek(0, System.IO.SeekOrigin.Begin);
@@ -832,7 +834,7 @@ namespace PrintServer
         private List<int> ReadLut(string filename)
         {
             List<int> ls = new List<int>();
-            System.IO.FileStream fs = new System.IO.FileStream(filename, System.IO.FileMode.Open, System.IO.FileAccess.ReadWrite);
+            System.IO.FileStream fs = new System.IO.FileStream(filename, System.IO.FileMode.Open, System.IO.FileAccess.Read);
             System.IO.StreamReader sr = new System.IO.StreamReader(fs);
             string temp=string.Empty;
             int value=0;
@@ -1002,7 +1004,7 @@ namespace PrintServer
                 if (!IsChineseLetter(tt))
                 {
                     if (!(tt >= 48 && tt <= 57))
-                        if (!(tt >= 97 && tt <= 123))
+                        if (!(tt >= 97 && tt <= 122))
                             if (!(tt >= 65 && tt <= 90))
                                 if (tt != 45)
                                     return false;
@@ -1079,7 +1081,7 @@ namespace PrintServer
         private void SetLanguage()
         {
             string local = string.Empty;
-            local = lang;
+            local = lang.Trim();
             if (lang.Trim() == string.Empty)
             {
                 local = "zh-CHS";
@@ -1097,9 +1099,9 @@ namespace PrintServer
             UpdateUI();
 
             cmbType.Properties.Items.Clear();
-            // The type items are rebuilt in Chinese only when local is exactly zh-CHS, and in
+            // The type items are rebuilt in Chinese when local is zh-CHS in any letter case, and in
             // English otherwise.
-            if (local == "zh-CHS")
+            if (local.ToUpper() == "ZH-CHS")
             {
                 cmbType.Properties.Items.Add("灰阶胶片");
                 cmbType.Properties.Items.Add("彩色胶片");

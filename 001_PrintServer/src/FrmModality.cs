@@ -55,7 +55,7 @@ namespace PrintServer {
         /// </summary>
         private void SetLanguage() {
             string lan = string.Empty;
-            lan = lang;
+            lan = lang.Trim();
             if (lang.Trim() == string.Empty) {
                 lan = "zh-CHS";
             }
@@ -134,58 +134,69 @@ namespace PrintServer {
 
         /// <summary>
         /// Resets each printer list to its first entry, which Load makes the default-printer entry.
-        /// When the index actually changes, the list's SelectedIndexChanged rebuilds the paired
-        /// paper list and selects the default paper. If a list is already at index 0, no event
-        /// fires and its paper list keeps what it holds. The count checks skip lists that are still
-        /// empty. The method is used when a device has no saved rows for the print type and when
+        /// Clearing to -1 first makes the list's SelectedIndexChanged run even when it is already at
+        /// index 0, so the paired paper list is rebuilt and the default paper selected. The count
+        /// checks skip lists that are still empty. The method is used when a device has no saved rows for the print type and when
         /// the last device is deleted.
         /// </summary>
         private void SetCmbSelectIndex() {
             if (this.cmb17INX17IN_Printer.Properties.Items.Count > 0) {
+                this.cmb17INX17IN_Printer.SelectedIndex = -1;
                 this.cmb17INX17IN_Printer.SelectedIndex = 0;
             }
 
             if (this.cmb14INX17IN_Printer.Properties.Items.Count > 0) {
+                this.cmb14INX17IN_Printer.SelectedIndex = -1;
                 this.cmb14INX17IN_Printer.SelectedIndex = 0;
             }
 
             if (this.cmb13INX17IN_Printer.Properties.Items.Count > 0) {
+                this.cmb13INX17IN_Printer.SelectedIndex = -1;
                 this.cmb13INX17IN_Printer.SelectedIndex = 0;
             }
 
             if (this.cmb14INX14IN_Printer.Properties.Items.Count > 0) {
+                this.cmb14INX14IN_Printer.SelectedIndex = -1;
                 this.cmb14INX14IN_Printer.SelectedIndex = 0;
             }
 
             if (this.cmb11INX14IN_Printer.Properties.Items.Count > 0) {
+                this.cmb11INX14IN_Printer.SelectedIndex = -1;
                 this.cmb11INX14IN_Printer.SelectedIndex = 0;
             }
 
             if (this.cmb10INX14IN_Printer.Properties.Items.Count > 0) {
+                this.cmb10INX14IN_Printer.SelectedIndex = -1;
                 this.cmb10INX14IN_Printer.SelectedIndex = 0;
             }
 
             if (this.cmb10INX12IN_Printer.Properties.Items.Count > 0) {
+                this.cmb10INX12IN_Printer.SelectedIndex = -1;
                 this.cmb10INX12IN_Printer.SelectedIndex = 0;
             }
 
             if (this.cmb8_5INX11IN_Printer.Properties.Items.Count > 0) {
+                this.cmb8_5INX11IN_Printer.SelectedIndex = -1;
                 this.cmb8_5INX11IN_Printer.SelectedIndex = 0;
             }
 
             if (this.cmb8INX10IN_Printer.Properties.Items.Count > 0) {
+                this.cmb8INX10IN_Printer.SelectedIndex = -1;
                 this.cmb8INX10IN_Printer.SelectedIndex = 0;
             }
 
             if (this.cmb8INX12IN_Printer.Properties.Items.Count > 0) {
+                this.cmb8INX12IN_Printer.SelectedIndex = -1;
                 this.cmb8INX12IN_Printer.SelectedIndex = 0;
             }
 
             if (this.cmbA3_Printer.Properties.Items.Count > 0) {
+                this.cmbA3_Printer.SelectedIndex = -1;
                 this.cmbA3_Printer.SelectedIndex = 0;
             }
 
             if (this.cmbA4_Printer.Properties.Items.Count > 0) {
+                this.cmbA4_Printer.SelectedIndex = -1;
                 this.cmbA4_Printer.SelectedIndex = 0;
             }
         }
@@ -555,7 +566,7 @@ namespace PrintServer {
                     lallOfps.Add(lofps);
                 }
 
-                if (lallOfps.Count > 1) {
+                if (lallOfps.Count > 0) {
                     foreach (PaperSize ps in lallOfps[0]) {
                         // Counts how many of the other printers offer this name.
                         int matchIndex = 0;

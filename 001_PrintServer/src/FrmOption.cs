@@ -881,7 +881,7 @@ namespace PrintServer
 		private void SetLanguage()
 		{
 			string name = string.Empty;
-			name = this.lang;
+			name = this.lang.Trim();
 			if (this.lang.Trim() == string.Empty)
 			{
 				name = "zh-CHS";
@@ -998,8 +998,7 @@ namespace PrintServer
 			}
 			if (flag)
 			{
-                // This check is case-sensitive, so a Lang of "en-GB" logs the Chinese text.
-                if (this.lang == "EN-GB")
+                if (this.lang.Trim().ToUpper() == "EN-GB")
 				{
                     LogMan.LogInfo(this.cmbLogType.SelectedIndex, "Save the configuration successfully!");
 				}
@@ -1032,7 +1031,7 @@ namespace PrintServer
 						return;
 					}
 					this.txtPath.Text = folderBrowserDialog.SelectedPath;
-                    if (this.lang == "EN-GB")
+                    if (this.lang.Trim().ToUpper() == "EN-GB")
 					{
                         LogMan.LogInfo(this.cmbLogType.SelectedIndex, "Change the data storage directory to" + this.txtPath.Text);
 					}

@@ -352,13 +352,14 @@ namespace PrintServer
 
                         Sessions.Add(auid, dds);
                         LogDetail("N-CREATE  4 SOP_BasicFilmSession   Sessions.Add(auid, ds);[OK]");
-                        if (!ConnectionSessions.ContainsKey(key))
+                        // Film sessions are kept per association, which ends them when it closes.
+                        if (!ConnectionSessions.ContainsKey(key + "_" + Connection.Association))
                         {
-                            ConnectionSessions.Add(key, new List<string>() { auid });
+                            ConnectionSessions.Add(key + "_" + Connection.Association, new List<string>() { auid });
                         }
-                        else if (!ConnectionSessions[key].Contains(auid))
+                        else if (!ConnectionSessions[key + "_" + Connection.Association].Contains(auid))
                         {
-                            ConnectionSessions[key].Add(auid);
+                            ConnectionSessions[key + "_" + Connection.Association].Add(auid);
                         }
 
                         //返回数值中需要附加SOPInstanceUID
@@ -933,7 +934,7 @@ namespace PrintServer
         Dictionary<string, DicomObjects.DicomDataSet> Sessions;
 
         /// <summary>
-        ///Key=RemoteIP+"_"+CallingAET;
+        ///Key=RemoteIP+"_"+CallingAET+"_"+Association;
         /// </summary>
         private Dictionary<string, List<string>> ConnectionSessions;
         void server_AssociationRequest2(DicomObjects.DicomConnection Connection, ref bool isOK)
@@ -943,7 +944,7 @@ namespace PrintServer
             //可以根据CallingAE来区分是哪台具体的打印机因为IP可能相同，如彩打与黑白打
             //DICOM standard allows the SCP to filter Associations based on the Calling AE Title instead of the Transport address. This allows the SCP to present different services to different SCUs that may be at the same Transport Address
             string callingAet = Connection.CallingAET.Replace("\r\n", String.Empty).Replace("\0", String.Empty).Trim();
-            string key = Connection.RemoteIP + "_" + callingAet;
+            string key = Connection.RemoteIP + "_" + callingAet + "_" + Connection.Association;
             LogMan.LogInfo(LogType, "RemoteIP=" + Connection.RemoteIP + "   CallingAET=" + callingAet);
             if (!ConnectionSessions.ContainsKey(key))
             {
@@ -956,8 +957,11 @@ namespace PrintServer
         {
             string callingAet = Connection.CallingAET.Replace("\r\n", String.Empty).Replace("\0", String.Empty).Trim();
             
-            string key=Connection.RemoteIP+"_"+callingAet;
+            // Only this association's film sessions end with it; another association from the same
+            // device may still be sending its film.
+            string key=Connection.RemoteIP+"_"+callingAet+"_"+Connection.Association;
             Remove(key);
+            ConnectionSessions.Remove(key);
      
 
         }

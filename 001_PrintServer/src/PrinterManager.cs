@@ -537,6 +537,8 @@ namespace PrintServer
 
         private void PrintPageImage(Graphics g, Image bmp, Rectangle rec)
         {
+            // A mirrored landscape side whose image does not exist is left empty.
+            if (bmp == null) return;
             Rectangle r;
             r = new Rectangle(rec.X, rec.Y, rec.Width, rec.Height);
 
@@ -717,8 +719,11 @@ namespace PrintServer
                     {
                         if (isFlipPrint)
                         {
+                            // Mirrored, the footer's image takes the left side; a side without an
+                            // image stays empty.
+                            bmp.Dispose();
                             bmp = GetPageImage(modalityKey, filmsize, filmType, "FOOTER");
-                            bmp.RotateFlip(RotateFlipType.Rotate270FlipX);
+                            if (bmp != null) bmp.RotateFlip(RotateFlipType.Rotate270FlipX);
                         }
                         else
                         {
@@ -730,7 +735,7 @@ namespace PrintServer
                         card.Width = left - (int)rect.Left;
                         bprint = true;
                         PrintPageImage(e.Graphics, bmp, card);
-                        bmp.Dispose();
+                        if (bmp != null) bmp.Dispose();
                         bmp = null;
                     }
                 }
@@ -750,6 +755,8 @@ namespace PrintServer
                     bmp = null;
                 }
             }
+            // Still set when a landscape film leaves out its header.
+            if (bmp != null) bmp.Dispose();
             bmp = GetPageImage(modalityKey, filmsize, filmType, "FOOTER");
             if (bmp != null)
             {
@@ -759,8 +766,9 @@ namespace PrintServer
                     {
                         if (isFlipPrint)
                         {
+                            bmp.Dispose();
                             bmp = GetPageImage(modalityKey, filmsize, filmType, "HOSPITALNAME");
-                            bmp.RotateFlip(RotateFlipType.Rotate270FlipX);
+                            if (bmp != null) bmp.RotateFlip(RotateFlipType.Rotate270FlipX);
                         }
                         else
                         {
@@ -773,7 +781,7 @@ namespace PrintServer
                         card.Height = height;
                         bprint = true;
                         PrintPageImage(e.Graphics, bmp, card);
-                        bmp.Dispose();
+                        if (bmp != null) bmp.Dispose();
                         bmp = null;
                     }
                 }
@@ -793,6 +801,7 @@ namespace PrintServer
                     bmp = null;
                 }
             }
+            if (bmp != null) bmp.Dispose();
             GC.Collect();
             #endregion
             #region  打印实际图像队列
@@ -1328,6 +1337,7 @@ namespace PrintServer
 
             Brush br = new SolidBrush(Color.Black);
             g.FillRectangle(br, rec);
+            br.Dispose();
 
             try
             {
@@ -1542,6 +1552,19 @@ namespace PrintServer
                     }
                 }
             }
+            // When every printer is busy or not ready, the one with the fewest jobs still takes the
+            // job, rather than the system's default printer.
+            if (printer == string.Empty)
+            {
+                foreach (var item in dTemp)
+                {
+                    if (item.Value < minCount)
+                    {
+                        printer = item.Key;
+                        minCount = item.Value;
+                    }
+                }
+            }
             if (isEnglish)
             {
                 LogMan.LogInfo(1, "【Printer Array】 Printer " + printer + "  Start printing!");
@@ -1661,7 +1684,7 @@ namespace PrintServer
                 {
                     if (ji.JobStatus == PrintJobStatus.None)
                     {
-                        TimeSpan ts = DateTime.Now.Subtract(ji.TimeJobSubmitted);
+                        TimeSpan ts = DateTime.Now.Subtract(ji.TimeJobSubmitted.ToLocalTime());
                         if (ts.TotalSeconds > 10)
                             msg = "打印任务提交超过 10 秒未执行";
                     }

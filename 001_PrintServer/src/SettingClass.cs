@@ -213,7 +213,7 @@ namespace PrintServer
 		static List<int> ReadLut(string filename)
 		{
 			List<int> listLute = new List<int>();
-			FileStream fileStream = new FileStream(filename, FileMode.Open,FileAccess.ReadWrite);
+			FileStream fileStream = new FileStream(filename, FileMode.Open,FileAccess.Read);
 			StreamReader reader = new StreamReader(fileStream);
 			
 			string temp = string.Empty;
@@ -264,12 +264,11 @@ namespace PrintServer
 				
 				lutes = ReadLut(filename);
 				
-				// Only files with more than 255 lines are used, and only their first 255 values
-				// are kept: a 256-line file gives 255 entries. Shorter files are skipped without
-				// any message.
+				// Only files with more than 255 lines are used, and only their first 256 values,
+				// one per grey level, are kept. Shorter files are skipped without any message.
 				if(lutes.Count > 255)
 				{
-					newLuts = lutes.Take(255).ToList<int>();
+					newLuts = lutes.Take(256).ToList<int>();
 				
 					if(!dicLut.ContainsKey(FileName))
 					{

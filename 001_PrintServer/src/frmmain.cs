@@ -168,7 +168,8 @@ namespace PrintServer
             if (this.rtb.InvokeRequired)
             {
                 delOneStr onestr = new delOneStr(AppendLog);
-                this.rtb.Invoke(onestr, new object[] { _log });
+                // Posted, not waited for: FormClosing joins this thread on the UI thread.
+                this.rtb.BeginInvoke(onestr, new object[] { _log });
             }
             else
             {
@@ -182,7 +183,7 @@ namespace PrintServer
             }
         }
         /// <summary>
-        /// Polls the memory buffer every 500 ms, copies the events it finds, clears the buffer and
+        /// Polls the memory buffer every 500 ms, takes out the events it finds in one step and
         /// appends each message to the text box. Only RenderedMessage is used, not the shared
         /// layout.
         /// </summary>
@@ -190,11 +191,10 @@ namespace PrintServer
         {
             while (logWatching)
             {
-                var list = logger.GetEvents();
+                var list = logger.PopAllEvents();
                 if (list != null
                     && list.Length > 0)
                 {
-                    this.logger.Clear();
                     foreach (var log in list)
                     {
                         // The time shown is the moment of display, not the event's own timestamp,
@@ -448,9 +448,9 @@ namespace PrintServer
         /// </summary>
         string lang = string.Empty;
         /// <summary>
-        /// Init assigns the upper-case form ("ZH-CHS" or "EN-GB"), while the language menu items
-        /// assign "zh-CHS" or "en-GB". The code elsewhere compares lang to "EN-GB" exactly, case
-        /// included, to pick English log text.
+        /// Init and the language menu items assign the upper-case form ("ZH-CHS" or "EN-GB"), and
+        /// the code elsewhere compares lang to "EN-GB" exactly, case included, to pick English log
+        /// text.
         /// </summary>
         public string Lang
         {
@@ -499,7 +499,7 @@ namespace PrintServer
         private void SetLanguage()
         {
             string strLanguage = string.Empty;
-            strLanguage = lang;
+            strLanguage = lang.Trim();
             if (lang.Trim() == string.Empty)
             {
                 strLanguage = "zh-CHS";
@@ -782,8 +782,9 @@ namespace PrintServer
         {
             if (isMultiThreadPrint)
             {
-                if (PrintThread.ThreadState == System.Threading.ThreadState.Stopped
-                   || PrintThread.ThreadState == System.Threading.ThreadState.Unstarted)
+                // ThreadState is a set of flags, and a background thread also carries Background.
+                if ((PrintThread.ThreadState & System.Threading.ThreadState.Stopped) != 0
+                   || (PrintThread.ThreadState & System.Threading.ThreadState.Unstarted) != 0)
                 {
                     NewPrintThread();
                 }
@@ -1096,7 +1097,7 @@ namespace PrintServer
         private List<int> ReadLut(string filename)
         {
             List<int> values = new List<int>();
-            FileStream fs = new FileStream(filename, FileMode.Open, FileAccess.ReadWrite);
+            FileStream fs = new FileStream(filename, FileMode.Open, FileAccess.Read);
             StreamReader sr = new StreamReader(fs);
             String line = string.Empty;
             int i = 0;
@@ -1117,8 +1118,8 @@ namespace PrintServer
         /// <summary>
         /// Rebuilds dicLut from the *.lut files in the LUT folder next to the executable; if that
         /// folder is missing the map stays empty. Only files with more than 255 lines are used, and
-        /// their first 255 values are stored. Example: a 256-line file gives 255 entries, while a
-        /// 255-line file is left out.
+        /// their first 256 values, one per grey level, are stored. Example: a 256-line file gives
+        /// 256 entries, while a 255-line file is left out.
         /// </summary>
         private void LoadLut()
         {
@@ -1134,7 +1135,7 @@ namespace PrintServer
                 values = ReadLut(x);
                 if (values.Count > 255)
                 {
-                    values_t = values.Take(255).ToList<int>();
+                    values_t = values.Take(256).ToList<int>();
                     if (!dicLut.ContainsKey(fileName))
                     {
                         dicLut.Add(fileName, values_t.ToArray());
@@ -2365,7 +2366,8 @@ namespace PrintServer
             // as all boxes have been handled.
             if (isSave)
             {
-                lsPrintScpTags.Insert(0, new PrintScpTag() { Key = key, RClass = e.rclass, RUID = e.ruid });
+                lock (lsPrintScpTags)
+                    lsPrintScpTags.Insert(0, new PrintScpTag() { Key = key, RClass = e.rclass, RUID = e.ruid });
             }
             else
             {
@@ -2776,7 +2778,7 @@ namespace PrintServer
             values = ReadLut(fileName);
             if (values.Count > 255)
             {
-                values1 = values.Take(255).ToList<int>();
+                values1 = values.Take(256).ToList<int>();
                 if (!dicLut.ContainsKey(e.LutName.Trim()))
                 {
                     dicLut.Add(e.LutName.Trim(), values1.ToArray());
@@ -3550,6 +3552,7 @@ namespace PrintServer
         private void timerPrintScpTags_Tick(object sender, EventArgs e)
         {
             if (!isSave) return;
+            lock (lsPrintScpTags)
             for (int i = lsPrintScpTags.Count - 1; i >= 0; i--)
             {
                 var pt = lsPrintScpTags[i];

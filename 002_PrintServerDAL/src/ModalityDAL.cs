@@ -86,17 +86,18 @@ namespace PrintServer.DAL
 					new OleDbParameter("@AETitle", OleDbType.VarWChar,20),
 					new OleDbParameter("@Status", OleDbType.VarWChar,50),
 					new OleDbParameter("@Description", OleDbType.VarWChar,120),
-					new OleDbParameter("@ModalityID", OleDbType.Integer,4),
 					new OleDbParameter("@lut", OleDbType.VarWChar),
-					new OleDbParameter("@clut", OleDbType.VarWChar)
+					new OleDbParameter("@clut", OleDbType.VarWChar),
+					new OleDbParameter("@ModalityID", OleDbType.Integer,4)
                                         };
+            // OLE DB binds by position, so the order is the order of the SQL.
             parameters[0].Value = model.IP;
             parameters[1].Value = model.AETitle;
             parameters[2].Value = model.Status;
             parameters[3].Value = model.Description;
-            parameters[4].Value = model.ModalityID;
-            parameters[5].Value = model.Lut;
-            parameters[6].Value = model.CLut;
+            parameters[4].Value = model.Lut;
+            parameters[5].Value = model.CLut;
+            parameters[6].Value = model.ModalityID;
             int rows = DbHelperSQL.ExecuteSql(strSql.ToString(), parameters);
             if (rows > 0)
             {

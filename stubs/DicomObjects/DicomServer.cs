@@ -169,7 +169,7 @@ namespace DicomObjects
         DimseMessage current;
         bool responded;
 
-        internal readonly int Association;
+        public readonly int Association;
         internal string CalledAET = string.Empty;
 
         internal DicomConnection(DicomServer server, Socket socket, int association)
