@@ -43,9 +43,10 @@ namespace PrintServer.Tests
             }
         }
 
+        private static readonly string script = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(PrintScpTests).Assembly.Location), "../../../../shared/print-film"));
+
         private void Film(string args)
         {
-            string script = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(PrintScpTests).Assembly.Location), "../../../../shared/print-film"));
             Process p = Process.Start(new ProcessStartInfo("bash", script + " -h 127.0.0.1 -p " + f.Port + " " + args) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
             string output = p.StandardOutput.ReadToEnd() + p.StandardError.ReadToEnd();
             Assert.True(p.WaitForExit(60000));
@@ -189,7 +190,6 @@ namespace PrintServer.Tests
         public void FilmsSentAtOnceFromOneDeviceAreAllTaken()
         {
             // three associations from CT01 overlap; the end of one leaves the others' films alone
-            string script = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(PrintScpTests).Assembly.Location), "../../../../shared/print-film"));
             Process[] senders = Enumerable.Range(0, 3).Select(i => Process.Start(new ProcessStartInfo("bash", script + " -h 127.0.0.1 -p " + f.Port + " -c CT01 -l 3 3") { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true })).ToArray();
             foreach (Process p in senders)
             {

@@ -353,13 +353,14 @@ namespace PrintServer
                         Sessions.Add(auid, dds);
                         LogDetail("N-CREATE  4 SOP_BasicFilmSession   Sessions.Add(auid, ds);[OK]");
                         // Film sessions are kept per association, which ends them when it closes.
-                        if (!ConnectionSessions.ContainsKey(key + "_" + Connection.Association))
+                        string connectionKey = key + "_" + Connection.Association;
+                        if (!ConnectionSessions.ContainsKey(connectionKey))
                         {
-                            ConnectionSessions.Add(key + "_" + Connection.Association, new List<string>() { auid });
+                            ConnectionSessions.Add(connectionKey, new List<string>() { auid });
                         }
-                        else if (!ConnectionSessions[key + "_" + Connection.Association].Contains(auid))
+                        else if (!ConnectionSessions[connectionKey].Contains(auid))
                         {
-                            ConnectionSessions[key + "_" + Connection.Association].Add(auid);
+                            ConnectionSessions[connectionKey].Add(auid);
                         }
 
                         //返回数值中需要附加SOPInstanceUID
