@@ -1416,21 +1416,21 @@ namespace PrintServer
                 ini.WriteValue("选项", "删除几天前的数据", this.DeleteDays);
             }
             //开机运行
-            bool flag = true;
-            // bool.TryParse sets flag to false when the text cannot be parsed, so an unreadable
+            bool value = true;
+            // bool.TryParse sets value to false when the text cannot be parsed, so an unreadable
             // value turns autorun off.
-            bool.TryParse(ini.GetString("选项", "开机自动运行", "true"), out flag);
+            bool.TryParse(ini.GetString("选项", "开机自动运行", "true"), out value);
             try
             {
                 // Passes the executable's name, path and the flag to Registry.SetAutoRun. A
                 // failure is logged, and the error box appears only when autorun was wanted.
-                Registry.SetAutoRun(Path.GetFileNameWithoutExtension(Application.ExecutablePath), Application.ExecutablePath, flag);
+                Registry.SetAutoRun(Path.GetFileNameWithoutExtension(Application.ExecutablePath), Application.ExecutablePath, value);
             }
             catch (Exception ex)
             {
                 LogMan.LogException(_logType, ex);
                 ex.ToString();
-                if (flag)
+                if (value)
                     XtraMessageBox.Show(RES_AUTORUN_ERROR, RES_ERROR, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             // The default "true" applies only if reading fails, because a missing key was already
@@ -1452,23 +1452,23 @@ namespace PrintServer
             {
                 isSaveBmp = false;
             }
-            flag = false;
+            value = false;
             // Unlike most flags here, unparsable compatibility-mode text turns the mode on.
-            if (bool.TryParse(ini.GetString("选项", "DICOM通讯兼容模式", "false"), out flag))
+            if (bool.TryParse(ini.GetString("选项", "DICOM通讯兼容模式", "false"), out value))
             {
-                compatibilityMode = flag;
+                compatibilityMode = value;
             }
             else
             {
                 compatibilityMode = true;
             }
 
-            flag = false;
+            value = false;
             // When the window is always hidden it is made fully transparent and kept off the
             // taskbar; it is then reached only through the tray icon.
-            if (bool.TryParse(ini.GetString("选项", "隐藏主窗口", "true"), out flag))
+            if (bool.TryParse(ini.GetString("选项", "隐藏主窗口", "true"), out value))
             {
-                this.isAlwaysHidden = flag;
+                this.isAlwaysHidden = value;
             }
             else
             {
@@ -1484,72 +1484,72 @@ namespace PrintServer
                 this.Opacity = 1;
                 this.ShowInTaskbar = true;
             }
-            flag = true;
-            if (bool.TryParse(ini.GetString("选项", "激光打印机输出灰阶胶片时打印色块", "true"), out flag))
+            value = true;
+            if (bool.TryParse(ini.GetString("选项", "激光打印机输出灰阶胶片时打印色块", "true"), out value))
             {
-                isPrintColorBlock = flag;
+                isPrintColorBlock = value;
             }
             else
             {
                 isPrintColorBlock = true;
             }
-            flag = true;
+            value = true;
             // With blockWindows true, WndProc refuses the end-of-session query.
-            if (bool.TryParse(ini.GetString("选项", "阻止Windows退出", "true"), out flag))
+            if (bool.TryParse(ini.GetString("选项", "阻止Windows退出", "true"), out value))
             {
-                blockWindows = flag;
+                blockWindows = value;
             }
             else
             {
                 blockWindows = true;
             }
 
-            flag = true;
+            value = true;
             // Although the default is false, unparsable text turns black filling on.
-            if (bool.TryParse(ini.GetString("选项", "以黑色填充整个可打印区域", "false"), out flag))
+            if (bool.TryParse(ini.GetString("选项", "以黑色填充整个可打印区域", "false"), out value))
             {
-                isDrawBlackWholePrintable = flag;
+                isDrawBlackWholePrintable = value;
             }
             else
             {
                 isDrawBlackWholePrintable = true;
             }
-            flag = true;
-            if (bool.TryParse(ini.GetString("选项", "反转打印", "false"), out flag))
+            value = true;
+            if (bool.TryParse(ini.GetString("选项", "反转打印", "false"), out value))
             {
-                isFlipPrint = flag;
+                isFlipPrint = value;
             }
             else
             {
                 isFlipPrint = true;
             }
 
-            flag = true;
+            value = true;
             // The "true" default applies only if reading fails, because a missing key was written
             // as "false" above.
-            if (bool.TryParse(ini.GetString("选项", "智能排队打印", "true"), out flag))
+            if (bool.TryParse(ini.GetString("选项", "智能排队打印", "true"), out value))
             {
-                isSmartPrint = flag;
+                isSmartPrint = value;
             }
             else
             {
                 isSmartPrint = true;
             }
-            flag = true;
-            if (bool.TryParse(ini.GetString("选项", "横向打印时打印页眉页脚", "true"), out flag))
+            value = true;
+            if (bool.TryParse(ini.GetString("选项", "横向打印时打印页眉页脚", "true"), out value))
             {
-                IS_LANDSCAPE_HEADER = flag;
+                IS_LANDSCAPE_HEADER = value;
             }
             else
             {
                 IS_LANDSCAPE_HEADER = true;
             }
-            flag = true;
+            value = true;
             // Goes through the IsSave setter, so the print timer, the image-release timer and the
             // listener flag change with it.
-            if (bool.TryParse(ini.GetString("选项", "存储打印数据", "false"), out flag))
+            if (bool.TryParse(ini.GetString("选项", "存储打印数据", "false"), out value))
             {
-                IsSave = flag;
+                IsSave = value;
             }
             else
             {
@@ -1561,21 +1561,21 @@ namespace PrintServer
             // Auto-lock delay in minutes, taken modulo 30 above 30; results of 0 or below reset to 5
             // and are written back. Examples: 45 becomes 15, 30 stays 30, 60 becomes 0 and then 5,
             // and -3 becomes 5, so the delay always ends up between 1 and 30 minutes.
-            int ints = 5;
-            if (!int.TryParse(s, out ints))
+            int lockMinutes = 5;
+            if (!int.TryParse(s, out lockMinutes))
             {
-                ints = 5;
+                lockMinutes = 5;
             }
-            if (ints > 30)
-                ints = ints % 30;
-            if (ints <= 0)
+            if (lockMinutes > 30)
+                lockMinutes = lockMinutes % 30;
+            if (lockMinutes <= 0)
             {
-                ints = 5;
+                lockMinutes = 5;
                 ini.WriteValue("选项", "定时锁定", "5");
             }
             // Minutes are converted to milliseconds for the login timer that timer_Tick uses to
             // log out.
-            this.timer.Interval = ints * 60000;
+            this.timer.Interval = lockMinutes * 60000;
 
             this.timerPrintScpTags.Enabled = isSave;
             // Second-kernel section: an enable flag and a listen port, each written with its
@@ -1583,12 +1583,12 @@ namespace PrintServer
             keys = ini.GetKeyNames("内核2").ToList<string>();
             if (keys.Contains("启用内核2"))
             {
-                flag = false;
-                if (!bool.TryParse(ini.GetString("内核2", "启用内核2", "false"), out flag))
+                value = false;
+                if (!bool.TryParse(ini.GetString("内核2", "启用内核2", "false"), out value))
                 {
-                    flag = false;
+                    value = false;
                 }
-                this.enableSecondKernel = flag;
+                this.enableSecondKernel = value;
             }
             else
             {
@@ -1616,12 +1616,12 @@ namespace PrintServer
             keys = ini.GetKeyNames("内核3").ToList<string>();
             if (keys.Contains("启用内核3"))
             {
-                flag = false;
-                if (!bool.TryParse(ini.GetString("内核3", "启用内核3", "false"), out flag))
+                value = false;
+                if (!bool.TryParse(ini.GetString("内核3", "启用内核3", "false"), out value))
                 {
-                    flag = false;
+                    value = false;
                 }
-                this.isUseKernel3 = flag;
+                this.isUseKernel3 = value;
             }
             else
             {
