@@ -1156,27 +1156,27 @@ namespace PrintServer
             List<PrintSetting> printSettings = PrintServer.BLL.PrintSettingBLL.GetListArray(string.Empty);
             Dictionary<string, PrintSetting> dict = null;
             string key = string.Empty;
-            foreach (PrintSetting ps in printSettings)
+            foreach (PrintSetting setting in printSettings)
             {
                 dict = null;
-                key = ps.FilmSize + "_" + ps.PrintType.Trim().ToUpper();
-                if (dictionaryPrintSetting.ContainsKey(ps.ModalityKey))
+                key = setting.FilmSize + "_" + setting.PrintType.Trim().ToUpper();
+                if (dictionaryPrintSetting.ContainsKey(setting.ModalityKey))
                 {
-                    dict = dictionaryPrintSetting[ps.ModalityKey];
+                    dict = dictionaryPrintSetting[setting.ModalityKey];
                     if (dict.ContainsKey(key))
                     {
-                        dict[key] = ps;
+                        dict[key] = setting;
                     }
                     else
                     {
-                        dict.Add(key, ps);
+                        dict.Add(key, setting);
                     }
                 }
                 else
                 {
                     dict = new Dictionary<string, PrintSetting>();
-                    dict.Add(key, ps);
-                    dictionaryPrintSetting.Add(ps.ModalityKey, dict);
+                    dict.Add(key, setting);
+                    dictionaryPrintSetting.Add(setting.ModalityKey, dict);
                 }
             }
         }
