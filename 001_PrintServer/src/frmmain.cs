@@ -1715,19 +1715,19 @@ namespace PrintServer
                         //结束异步等待
                         pipe.EndWaitForConnection(o);
                         //以下就是连接上之后的处理
-                        StreamReader sw = new StreamReader(pipe);
-                        StreamWriter sr = new StreamWriter(pipe);
-                        string str = null;
+                        StreamReader reader = new StreamReader(pipe);
+                        StreamWriter writer = new StreamWriter(pipe);
+                        string line = null;
                         while (true)
                         {
                             // ReadLine returns null once the client closes its end, which ends the
                             // loop.
-                            str = sw.ReadLine();
-                            if (str == null)
+                            line = reader.ReadLine();
+                            if (line == null)
                                 break;
-                            if (str != null && str.Trim() != string.Empty)
+                            if (line != null && line.Trim() != string.Empty)
                             {
-                                LogMan.LogInfo(1, str);
+                                LogMan.LogInfo(1, line);
                             }
                         }
                     }, pipeServer);
