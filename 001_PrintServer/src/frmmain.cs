@@ -2915,8 +2915,7 @@ namespace PrintServer
         protected override void WndProc(ref System.Windows.Forms.Message m)
         {
             int result = 0;
-            int msg = m.Msg;
-            if (WM_QUERYENDSESSION == msg)
+            if (WM_QUERYENDSESSION == m.Msg)
             {
                 if (blockWindows)
                 {
@@ -3477,8 +3476,7 @@ namespace PrintServer
         /// </summary>
         private Process searchSonProcess(int processId)//查找子进程
         {
-            int parentId = processId;
-            string query = string.Format("SELECT ProcessId FROM Win32_Process WHERE ParentProcessId = {0}", parentId);
+            string query = string.Format("SELECT ProcessId FROM Win32_Process WHERE ParentProcessId = {0}", processId);
 
             using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("root\\CIMV2", query))
             using (ManagementObjectCollection.ManagementObjectEnumerator enumerator = searcher.Get().GetEnumerator())
@@ -3489,8 +3487,7 @@ namespace PrintServer
                 var result = enumerator.Current;
                 uint childProcessId = (uint)result["ProcessId"];
 
-                Process childProcess = Process.GetProcessById((int)childProcessId);
-                return childProcess;
+                return Process.GetProcessById((int)childProcessId);
             }
         }
         /// <summary>
@@ -3502,8 +3499,7 @@ namespace PrintServer
         {
             try
             {
-                int parentId = processId;
-                string query = string.Format("SELECT ParentProcessId FROM Win32_Process WHERE ProcessId= {0}", parentId);
+                string query = string.Format("SELECT ParentProcessId FROM Win32_Process WHERE ProcessId= {0}", processId);
 
                 using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("root\\CIMV2", query))
                 using (ManagementObjectCollection.ManagementObjectEnumerator enumerator = searcher.Get().GetEnumerator())
@@ -3512,10 +3508,9 @@ namespace PrintServer
                         throw new Exception("Huh?");
 
                     var result = enumerator.Current;
-                    uint childProcessId = (uint)result["ParentProcessId"];
+                    uint parentProcessId = (uint)result["ParentProcessId"];
 
-                    Process childProcess = Process.GetProcessById((int)childProcessId);
-                    return childProcess;
+                    return Process.GetProcessById((int)parentProcessId);
                 }
             }
             catch (Exception ex)
