@@ -1839,10 +1839,10 @@ namespace PrintServer
             int count = 0;
             if (!ds.Attributes.Item(0x2010, 0x510).Exists)
                 return 0;
-            DicomDataSets ips = null;
+            DicomDataSets imageBoxes = null;
             try
             {
-                ips = (DicomDataSets)ds.Attributes.Item(0x2010, 0x510).Value;
+                imageBoxes = (DicomDataSets)ds.Attributes.Item(0x2010, 0x510).Value;
             }
             catch (Exception ex)
             {
@@ -1850,15 +1850,15 @@ namespace PrintServer
                 return 0;
             }
 
-            DicomDataSet ip = null;
-            for (int j = 1; j <= ips.Count; j++)
+            DicomDataSet imageBox = null;
+            for (int j = 1; j <= imageBoxes.Count; j++)
             {
-                ip = ips[j];
-                if (ip.Attributes.Item(0x2020, 0x110).Exists)
+                imageBox = imageBoxes[j];
+                if (imageBox.Attributes.Item(0x2020, 0x110).Exists)
                 {
                     count++;
                 }
-                else if (ip.Attributes.Item(0x2020, 0x111).Exists)
+                else if (imageBox.Attributes.Item(0x2020, 0x111).Exists)
                 {
                     count++;
                 }
@@ -2385,10 +2385,10 @@ namespace PrintServer
         {
             if ((DicomDataSets)filmbox.Attributes.Item(0x2010, 0x510).Value == null)
                 return "GRAYSCALE";
-            var ips = (DicomDataSets)filmbox.Attributes.Item(0x2010, 0x510).Value;
-            if (ips.Count == 0)
+            var imageBoxes = (DicomDataSets)filmbox.Attributes.Item(0x2010, 0x510).Value;
+            if (imageBoxes.Count == 0)
                 return "GRAYSCALE";
-            var imageBox = ips[1];
+            var imageBox = imageBoxes[1];
             var attr = imageBox.Attributes.Item(0x2020, 0x110);
             if (!attr.Exists)
                 return "COLOR";
