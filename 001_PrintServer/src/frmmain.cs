@@ -2283,8 +2283,8 @@ namespace PrintServer
             foreach (var FilmBox in e.FilmBoxes)
             {
 
-                int intReturn = GetImagesCount(FilmBox);
-                if (intReturn == 0)
+                int imageCount = GetImagesCount(FilmBox);
+                if (imageCount == 0)
                 {
                     if ("EN-GB" == lang)
                         LogMan.LogInfo(_logType, "PrinterIP=" + e.PrinterIP + "  AETitle=" + e.PrinterAE + "   It does not include image data, print cancel!");
