@@ -2868,9 +2868,9 @@ namespace PrintServer
         private void btnViewLog_ItemClick(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
         {
             string path = Application.ExecutablePath;
-            string fileNameExceptionExt = Path.GetFileNameWithoutExtension(path);//取得文件名字符串，不含后缀名
+            string fileNameWithoutExt = Path.GetFileNameWithoutExtension(path);//取得文件名字符串，不含后缀名
             path = Path.GetDirectoryName(path) + "\\";
-            path += fileNameExceptionExt + ".log";
+            path += fileNameWithoutExt + ".log";
             if (File.Exists(path))
                 Process.Start(path);
         }
@@ -3272,9 +3272,9 @@ namespace PrintServer
         private void mnViewLog_ItemClick(object sender, ItemClickEventArgs e)
         {
             string path = Application.ExecutablePath;
-            string fileNameExceptionExt = Path.GetFileNameWithoutExtension(path);//取得文件名字符串，不含后缀名
+            string fileNameWithoutExt = Path.GetFileNameWithoutExtension(path);//取得文件名字符串，不含后缀名
             path = Path.GetDirectoryName(path) + "\\";
-            path += fileNameExceptionExt + ".log";
+            path += fileNameWithoutExt + ".log";
             if (File.Exists(path))
                 Process.Start(path);
         }
