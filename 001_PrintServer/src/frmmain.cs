@@ -2957,20 +2957,20 @@ namespace PrintServer
 
             string exePath1 = Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName) + "\\Deamon.exe";
             exePath1 = exePath1.Replace('\\', Path.DirectorySeparatorChar).ToLower().Trim();
-            string fn = string.Empty;
+            string fileName = string.Empty;
 
-            foreach (Process var in all)
+            foreach (Process process in all)
             {
                 try
                 {
-                    fn = var.MainModule.FileName.ToLower().Trim();
+                    fileName = process.MainModule.FileName.ToLower().Trim();
                 }
                 catch (Exception ex)
                 {
                     ex.ToString();
                     continue;
                 }
-                if (fn == exePath1)
+                if (fileName == exePath1)
                 {
                     return true;
                 }
