@@ -191,11 +191,11 @@ namespace PrintServer
         {
             while (logWatching)
             {
-                var list = logger.PopAllEvents();
-                if (list != null
-                    && list.Length > 0)
+                var events = logger.PopAllEvents();
+                if (events != null
+                    && events.Length > 0)
                 {
-                    foreach (var log in list)
+                    foreach (var log in events)
                     {
                         // The time shown is the moment of display, not the event's own timestamp,
                         // so it can trail the event by up to half a second. Example output: two
