@@ -2493,22 +2493,22 @@ namespace PrintServer
 
             if (image.Attributes.Item(group, element).Exists)
             {
-                object v = image.Attributes.Item(group, element).Value;
-                if (!object.Equals(null, v))
+                object value = image.Attributes.Item(group, element).Value;
+                if (!object.Equals(null, value))
                 {
-                    if (Microsoft.VisualBasic.Information.VarType(v) >= Microsoft.VisualBasic.VariantType.Array)
+                    if (Microsoft.VisualBasic.Information.VarType(value) >= Microsoft.VisualBasic.VariantType.Array)
                     {
-                        Array a = v as Array;
-                        if (Microsoft.VisualBasic.Information.UBound(a) > 32)
+                        Array values = value as Array;
+                        if (Microsoft.VisualBasic.Information.UBound(values) > 32)
                         {
-                            return "Array of " + Microsoft.VisualBasic.Information.UBound(a) + " elements";
+                            return "Array of " + Microsoft.VisualBasic.Information.UBound(values) + " elements";
                         }
                         else
                         {
-                            string s = string.Empty;
-                            for (int i = Microsoft.VisualBasic.Information.LBound(a); i <= Microsoft.VisualBasic.Information.UBound(a); i++)
-                                s = s + a.GetValue(i) + "\\";
-                            return s.TrimEnd("\\".ToCharArray());
+                            string joined = string.Empty;
+                            for (int i = Microsoft.VisualBasic.Information.LBound(values); i <= Microsoft.VisualBasic.Information.UBound(values); i++)
+                                joined = joined + values.GetValue(i) + "\\";
+                            return joined.TrimEnd("\\".ToCharArray());
                         }
                     }
                     else
