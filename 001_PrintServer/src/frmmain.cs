@@ -2983,12 +2983,12 @@ namespace PrintServer
         /// </summary>
         private void DeleteUserClosedFile()
         {
-            string exePath = @"c:\userclosed.dat";
-            if (File.Exists(exePath))
+            string markerPath = @"c:\userclosed.dat";
+            if (File.Exists(markerPath))
             {
                 try
                 {
-                    File.Delete(exePath);
+                    File.Delete(markerPath);
                 }
                 catch (Exception ex)
                 {
@@ -3006,12 +3006,12 @@ namespace PrintServer
             {
                 return;
             }
-            string exePath = @"c:\userclosed.dat";
+            string markerPath = @"c:\userclosed.dat";
             try
             {
-                FileStream fs = File.Create(exePath);
+                FileStream fs = File.Create(markerPath);
                 fs.Close();
-                FileInfo info = new FileInfo(exePath);
+                FileInfo info = new FileInfo(markerPath);
                 info.Attributes = FileAttributes.Hidden;
             }
             catch (Exception ex)
@@ -3025,12 +3025,12 @@ namespace PrintServer
         /// </summary>
         private void CreateUserResetFile()
         {
-            string exePath = @"c:\userreset.dat";
+            string markerPath = @"c:\userreset.dat";
             try
             {
-                FileStream fs = File.Create(exePath);
+                FileStream fs = File.Create(markerPath);
                 fs.Close();
-                FileInfo info = new FileInfo(exePath);
+                FileInfo info = new FileInfo(markerPath);
                 info.Attributes = FileAttributes.Hidden;
             }
             catch (Exception ex)
