@@ -804,17 +804,17 @@ namespace PrintServer
         private DicomDataSet ReadFilmBox(string fn)
         {
             DicomDataSets sets = new DicomDataSetsClass();
-            DicomDataSet temp = null;
+            DicomDataSet filmBox = null;
             try
             {
-                temp = sets.ReadFile(fn);
+                filmBox = sets.ReadFile(fn);
             }
             catch (Exception ex)
             {
                 LogMan.LogException(_logType, "ReadFilmBox", ex);
             }
 
-            return temp;
+            return filmBox;
         }
         /// <summary>
         /// Maps a session to the printer chosen for its device, film size and print type, returned
