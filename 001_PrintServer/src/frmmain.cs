@@ -916,13 +916,13 @@ namespace PrintServer
         {
             if (!isSave && !isUseKernel3)
                 return;
-            List<PrintServer.Model.Session> ls = new List<PrintServer.Model.Session>();
+            List<PrintServer.Model.Session> sessions = new List<PrintServer.Model.Session>();
             try
             {
                 // A database error is only logged, and the empty list makes the pass do nothing.
                 // Unprinted sessions older than 12 hours fall outside this filter and are never
                 // retried.
-                ls = PrintServer.BLL.SessionBLL.GetModels("  PrintStatus='未打印' and  DATEDIFF('h', CreateDateTime,Now() )<=12 order by createdatetime");
+                sessions = PrintServer.BLL.SessionBLL.GetModels("  PrintStatus='未打印' and  DATEDIFF('h', CreateDateTime,Now() )<=12 order by createdatetime");
             }
             catch (Exception ex)
             {
@@ -934,7 +934,7 @@ namespace PrintServer
 
             string msg = string.Empty;
             int tmpCount = 0;
-            foreach (var s in ls)
+            foreach (var s in sessions)
             {
                 // Hidden btnSn is the card-mode test, matching InitMWIC.
                 if (btnSn.Visibility == BarItemVisibility.Never)
