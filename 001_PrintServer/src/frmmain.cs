@@ -3623,13 +3623,11 @@ namespace PrintServer
         {
             DicOffset.Clear();
             List<Offset> ls = OffsetBLL.GetListArray(string.Empty);
-            Point p;
             foreach (var o in ls)
             {
                 if (!DicOffset.ContainsKey(o.Printer.Trim().ToUpper()))
                 {
-                    p = new Point(o.X, o.Y);
-                    DicOffset.Add(o.Printer.Trim().ToUpper(), p);
+                    DicOffset.Add(o.Printer.Trim().ToUpper(), new Point(o.X, o.Y));
                 }
             }
         }
