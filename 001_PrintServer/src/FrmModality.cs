@@ -539,8 +539,8 @@ namespace PrintServer {
         /// printer's PaperSize objects in their order. Printers come from the GroupPrinterBLL rows
         /// for the group ID, and one PrintDocument is reused by switching PrinterName for each row.
         /// Names are compared trimmed and case-insensitively. Example with printers P1 [A4, Letter,
-        /// A3], P2 [a4, A3] and P3 [A4]: A4 is found in both other lists, so matchIndex is 2, which
-        /// equals Count - 1, and A4 is kept. A3 is found only in P2, so matchIndex is 1 and A3 is
+        /// A3], P2 [a4, A3] and P3 [A4]: A4 is found in both other lists, so matchCount is 2, which
+        /// equals Count - 1, and A4 is kept. A3 is found only in P2, so matchCount is 1 and A3 is
         /// dropped. The result is [A4].
         /// </summary>
         private List<PaperSize> GetGroupPaperSize(int groupID) {
@@ -569,23 +569,23 @@ namespace PrintServer {
                 if (lallOfps.Count > 0) {
                     foreach (PaperSize ps in lallOfps[0]) {
                         // Counts how many of the other printers offer this name.
-                        int matchIndex = 0;
+                        int matchCount = 0;
                         for (int i = 1; i < lallOfps.Count; i++) {
                             for (int j = 0; j < lallOfps[i].Count; j++) {
                                 if (ps.PaperName.Trim().ToUpper() == lallOfps[i][j].PaperName.Trim().ToUpper()) {
-                                    matchIndex++;
+                                    matchCount++;
                                     // The loop stops at the first hit, so a printer that lists the
-                                    // same name twice still counts once and matchIndex never
+                                    // same name twice still counts once and matchCount never
                                     // exceeds Count - 1.
                                     break;
                                 }
                             }
                         }
 
-                        // matchIndex equals Count - 1 only when every other printer matched. A
+                        // matchCount equals Count - 1 only when every other printer matched. A
                         // name repeated within the first printer's own list is added once for each
                         // repeat.
-                        if (matchIndex == lallOfps.Count - 1) {
+                        if (matchCount == lallOfps.Count - 1) {
                             ls.Add(ps);
                         }
                     }
