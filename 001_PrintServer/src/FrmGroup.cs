@@ -118,9 +118,9 @@ namespace PrintServer
             // The empty filter loads all groups; selecting the first one lets
             // cmb_SelectedIndexChanged rebuild the checklist for it.
             cmb.EditValue = string.Empty;
-            List<PrintServer.Model.Group> l = PrintServer.BLL.GroupBLL.GetListArray(string.Empty);
+            List<PrintServer.Model.Group> groups = PrintServer.BLL.GroupBLL.GetListArray(string.Empty);
             cmb.Properties.Items.Clear();
-            cmb.Properties.Items.AddRange(l);
+            cmb.Properties.Items.AddRange(groups);
             if (cmb.Properties.Items.Count > 0)
             {
                 cmb.SelectedIndex = 0;
@@ -184,17 +184,17 @@ namespace PrintServer
 
         private int GetSelectedPrinterCount()
         {
-            int r = 0;
+            int count = 0;
             for (int i = 0; i < lst.Items.Count; i++)
             {
                 // Disabled items are stale members from RefreshPrinter and are never counted.
                 if (lst.Items[i].Enabled
                     && lst.Items[i].CheckState == CheckState.Checked)
                 {
-                    r++;
+                    count++;
                 }
             }
-            return r;
+            return count;
         }
 
         private void btnAdd_Click(object sender, EventArgs e)
