@@ -759,8 +759,8 @@ namespace PrintServer
             this.MaximumSize = new System.Drawing.Size(409, 296);
 			// The path is built from the running module, so settings follow the executable rather
 			// than the working directory.
-			string text = System.IO.Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName) + "\\DcmPrintServer.ini";
-			IniClass iniClass = new IniClass(text);
+			string iniPath = System.IO.Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName) + "\\DcmPrintServer.ini";
+			IniClass iniClass = new IniClass(iniPath);
             this.txtPort.Text = iniClass.GetInt32("选项", "监听端口", 104).ToString();
             this.txtPath.Text = iniClass.GetString("选项", "存储路径", "d:\\PrintData");
             // The modulo keeps the index within the three log modes; a stored 4 selects index 1
@@ -780,17 +780,17 @@ namespace PrintServer
 			bool isSave = true;
 			bool.TryParse(iniClass.GetString("选项", "存储打印数据", "false"), out isSave);
             this.chkSave.Checked = isSave;
-			string text2 = iniClass.GetString("选项", "定时锁定", "5").Trim();
-			int num = 5;
-			if (!int.TryParse(text2, out num))
+			string valueText = iniClass.GetString("选项", "定时锁定", "5").Trim();
+			int value = 5;
+			if (!int.TryParse(valueText, out value))
 			{
-				num = 5;
+				value = 5;
 			}
             // Values above the spinner maximum wrap instead of clamping: a stored 45 becomes 45 %
             // 30 = 15 minutes, while 30 stays 30.
-            if (num > (int)this.spnLock.Properties.MaxValue)
-                num %= (int)this.spnLock.Properties.MaxValue;
-            this.spnLock.Value = (decimal)num;
+            if (value > (int)this.spnLock.Properties.MaxValue)
+                value %= (int)this.spnLock.Properties.MaxValue;
+            this.spnLock.Value = (decimal)value;
 			isSave = false;
 			bool.TryParse(iniClass.GetString("选项", "存储最后的打印图像", "False"), out isSave);
             this.chkIsSaveBmp.Checked = isSave;
@@ -813,47 +813,47 @@ namespace PrintServer
 			isSave = false;
 			bool.TryParse(iniClass.GetString("选项", "不按原始宽高比打印时拉伸图像", "False"), out isSave);
             this.chkIS_STRETCH_IMAGE.Checked = isSave;
-			text2 = iniClass.GetString("选项", "延时多少秒启动", "0").Trim();
-			num = 0;
-			if (!int.TryParse(text2, out num))
+			valueText = iniClass.GetString("选项", "延时多少秒启动", "0").Trim();
+			value = 0;
+			if (!int.TryParse(valueText, out value))
 			{
-				num = 0;
+				value = 0;
 			}
             // Same wrap for the delay, whose maximum is 150: a stored 200 becomes 50 seconds.
-            if (num > (int)this.spnDelay.Properties.MaxValue)
-                num %= (int)this.spnDelay.Properties.MaxValue;
-            this.spnDelay.Value = num;
-			text2 = iniClass.GetString("选项", "删除几天前的数据", "15").Trim();
-			num = 15;
-			if (!int.TryParse(text2, out num))
+            if (value > (int)this.spnDelay.Properties.MaxValue)
+                value %= (int)this.spnDelay.Properties.MaxValue;
+            this.spnDelay.Value = value;
+			valueText = iniClass.GetString("选项", "删除几天前的数据", "15").Trim();
+			value = 15;
+			if (!int.TryParse(valueText, out value))
 			{
-				num = 15;
+				value = 15;
 			}
             // Delete-days wraps above 30, so a stored 31 becomes 1.
-            if (num > (int)this.spnDeleteDays.Properties.MaxValue)
-                num %= (int)this.spnDeleteDays.Properties.MaxValue;
-            this.spnDeleteDays.Value = num;
-			decimal d = (decimal)iniClass.GetDouble("选项", "实际使用纸张的百分比", 0.99000000953674316);
+            if (value > (int)this.spnDeleteDays.Properties.MaxValue)
+                value %= (int)this.spnDeleteDays.Properties.MaxValue;
+            this.spnDeleteDays.Value = value;
+			decimal ratio = (decimal)iniClass.GetDouble("选项", "实际使用纸张的百分比", 0.99000000953674316);
 			// Values above 1 are treated as percentages: a stored 99 becomes 0.99.
-			if (d > 1m)
+			if (ratio > 1m)
 			{
-				d /= 100;
+				ratio /= 100;
 			}
-			this.spnactualUsed.Value = d;
-			d = (decimal)iniClass.GetDouble("选项", "页眉占空白区域的比例", 0.5);
-			if (d > 1m)
+			this.spnactualUsed.Value = ratio;
+			ratio = (decimal)iniClass.GetDouble("选项", "页眉占空白区域的比例", 0.5);
+			if (ratio > 1m)
 			{
-				d /= 100;
+				ratio /= 100;
 			}
-			this.spnHeaderPercent.Value = d;
-			d = (decimal)iniClass.GetDouble("选项", "图像缩放比例", 1);
+			this.spnHeaderPercent.Value = ratio;
+			ratio = (decimal)iniClass.GetDouble("选项", "图像缩放比例", 1);
 			// Zoom outside 0..1 is reset to 1 rather than scaled, unlike the two percentages
 			// above.
-			if (d > 1m || d < 0)
+			if (ratio > 1m || ratio < 0)
 			{
-				d = 1;
+				ratio = 1;
 			}
-			this.spnImageCellZoom.Value = d;
+			this.spnImageCellZoom.Value = ratio;
 		}
 		/// <summary>
 		/// The setter reapplies the language only when the value changes, so assigning the same
