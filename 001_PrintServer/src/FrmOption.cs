@@ -935,8 +935,8 @@ namespace PrintServer
 		/// </summary>
 		private void btnSave_Click(object sender, System.EventArgs e)
 		{
-			string text = System.IO.Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName) + "\\DcmPrintServer.ini";
-			IniClass iniClass = new IniClass(text);
+			string iniPath = System.IO.Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName) + "\\DcmPrintServer.ini";
+			IniClass iniClass = new IniClass(iniPath);
             iniClass.WriteValue("选项", "监听端口", this.txtPort.Text.Trim());
             iniClass.WriteValue("选项", "存储路径", this.txtPath.Text);
             // The log mode is stored as its index (0 None, 1 Simple, 2 Full), matching the
@@ -958,33 +958,33 @@ namespace PrintServer
             iniClass.WriteValue("选项", "以黑色填充整个可打印区域", this.chkIsDrawBlackWholePrintable.Checked.ToString());
             // The percentage rule mirrors the load path, so the file always holds a fraction,
             // never 99.
-            float num = (float)this.spnactualUsed.Value;
-			if (num > 1f)
+            float ratio = (float)this.spnactualUsed.Value;
+			if (ratio > 1f)
 			{
-				num /= 100f;
+				ratio /= 100f;
 			}
             // Replacing the comma keeps the decimal point invariant: 0.99 formatted as "0,99"
             // under a comma-decimal culture is written as "0.99".
-            iniClass.WriteValue("选项", "实际使用纸张的百分比", num.ToString().Replace(",", "."));
-			num = (float)this.spnHeaderPercent.Value;
-			if (num > 1f)
+            iniClass.WriteValue("选项", "实际使用纸张的百分比", ratio.ToString().Replace(",", "."));
+			ratio = (float)this.spnHeaderPercent.Value;
+			if (ratio > 1f)
 			{
-				num /= 100f;
+				ratio /= 100f;
 			}
-            iniClass.WriteValue("选项", "页眉占空白区域的比例", num.ToString().Replace(",", "."));
-			num = (float)this.spnImageCellZoom.Value;
-			if (num > 1f || num < 0)
+            iniClass.WriteValue("选项", "页眉占空白区域的比例", ratio.ToString().Replace(",", "."));
+			ratio = (float)this.spnImageCellZoom.Value;
+			if (ratio > 1f || ratio < 0)
 			{
-				num = 1f;
+				ratio = 1f;
 			}
-            iniClass.WriteValue("选项", "图像缩放比例", num.ToString().Replace(",", "."));
-			// flag turns true only when the autorun update succeeds, so the success log entry is
+            iniClass.WriteValue("选项", "图像缩放比例", ratio.ToString().Replace(",", "."));
+			// autoRunUpdated turns true only when the autorun update succeeds, so the success log entry is
 			// skipped after a failure.
-			bool flag = false;
+			bool autoRunUpdated = false;
 			try
 			{
 				Registry.SetAutoRun(System.IO.Path.GetFileNameWithoutExtension(Application.ExecutablePath), Application.ExecutablePath, this.chkAutoRun.Checked);
-				flag = true;
+				autoRunUpdated = true;
 			}
 			catch (Exception exc)
 			{
@@ -996,7 +996,7 @@ namespace PrintServer
                     XtraMessageBox.Show(this.RES_AUTORUN_INFO, this.RES_ERROR, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
 				}
 			}
-			if (flag)
+			if (autoRunUpdated)
 			{
                 if (this.lang.Trim().ToUpper() == "EN-GB")
 				{
