@@ -790,7 +790,7 @@ namespace PrintServer
             // 30 = 15 minutes, while 30 stays 30.
             if (value > (int)this.spnLock.Properties.MaxValue)
                 value %= (int)this.spnLock.Properties.MaxValue;
-            this.spnLock.Value = (decimal)value;
+            this.spnLock.Value = value;
 			isSave = false;
 			bool.TryParse(iniClass.GetString("选项", "存储最后的打印图像", "False"), out isSave);
             this.chkIsSaveBmp.Checked = isSave;
