@@ -833,7 +833,7 @@ namespace PrintServer
             if (value > (int)this.spnDeleteDays.Properties.MaxValue)
                 value %= (int)this.spnDeleteDays.Properties.MaxValue;
             this.spnDeleteDays.Value = value;
-			decimal ratio = (decimal)iniClass.GetDouble("选项", "实际使用纸张的百分比", 0.99000000953674316);
+			decimal ratio = (decimal)iniClass.GetDouble("选项", "实际使用纸张的百分比", 0.99f);
 			// Values above 1 are treated as percentages: a stored 99 becomes 0.99.
 			if (ratio > 1m)
 			{
