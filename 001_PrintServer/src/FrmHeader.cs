@@ -50,8 +50,8 @@ namespace PrintServer
             // The ini file is looked up next to the running executable, not in the working
             // directory.
             string dcmPrintIni = Path.GetDirectoryName(System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName) + "\\DcmPrintServer.ini";
-            PrintServer.Utility.IniClass IniClass = new PrintServer.Utility.IniClass(dcmPrintIni);
-            actualUsed = IniClass.GetDouble("选项", "实际使用纸张的百分比", 0.98);
+            PrintServer.Utility.IniClass iniClass = new PrintServer.Utility.IniClass(dcmPrintIni);
+            actualUsed = iniClass.GetDouble("选项", "实际使用纸张的百分比", 0.98);
             InitializeComponent();
 
             List<Modality> lsModality = ModalityBLL.GetListArray(string.Empty);
