@@ -850,7 +850,7 @@ namespace PrintServer
             int top = 0;
             // rat1 is the page's height to width ratio and rat2 is the film's. A page relatively
             // taller than the film is limited by its width, otherwise by its height.
-            float rat1 = (float)rec.Height / (float)rec.Width;
+            float rat1 = rec.Height / rec.Width;
             float rat2 = 0;
             if (rec.Width > rec.Height)
             {
@@ -890,12 +890,12 @@ namespace PrintServer
             // height is whatever remains below it.
             if (isTop)
             {
-                r.Width = (int)w;
+                r.Width = w;
                 r.Height = (int)(top - rec.Top);
             }
             else
             {
-                r.Width = (int)w;
+                r.Width = w;
                 // A footer height of zero or less makes the Bitmap constructor throw.
                 r.Height = (int)(rec.Height - h - top);
             }
