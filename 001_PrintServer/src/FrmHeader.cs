@@ -581,8 +581,7 @@ namespace PrintServer
         private string GetImagePath(Modality m, string film)
         {
             string basePath = Path.GetDirectoryName(System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName) + "\\Layout";
-            string fn = basePath + "\\" + FormatInt(m.ModalityID, 4) + "_" + film + "_" + this.cmbFilmSize.Text + ".png";
-            return fn;
+            return basePath + "\\" + FormatInt(m.ModalityID, 4) + "_" + film + "_" + this.cmbFilmSize.Text + ".png";
         }
         private void LoadImage(DevExpress.XtraEditors.PictureEdit pic, Modality m, string film)
         {
@@ -899,9 +898,8 @@ namespace PrintServer
                 // A footer height of zero or less makes the Bitmap constructor throw.
                 r.Height = (int)(rec.Height - h - top);
             }
-            Bitmap bmp = new Bitmap(r.Width, r.Height);
 
-            return bmp;
+            return new Bitmap(r.Width, r.Height);
         }
         /// <summary>
         /// Reads width and height from a film size such as 14INX17IN or 35CMX43CM; A3 and A4 become
