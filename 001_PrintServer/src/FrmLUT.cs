@@ -68,9 +68,9 @@ namespace PrintServer
                 cmbLut.Properties.Items.Add(string.Empty);
 
                 string[] lutfiles = Directory.GetFiles(filepath,"*.lut");
-                foreach (string items in lutfiles)
+                foreach (string lutfile in lutfiles)
                 {
-                    cmbLut.Properties.Items.Add(Path.GetFileNameWithoutExtension(items));
+                    cmbLut.Properties.Items.Add(Path.GetFileNameWithoutExtension(lutfile));
                 }
             }
 
