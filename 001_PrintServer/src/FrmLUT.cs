@@ -1000,13 +1000,13 @@ namespace PrintServer
             char[] cArray = str.ToLower().ToCharArray();
             foreach (char c in cArray)
             {
-                int tt = Convert.ToInt32(c);
-                if (!IsChineseLetter(tt))
+                int code = Convert.ToInt32(c);
+                if (!IsChineseLetter(code))
                 {
-                    if (!(tt >= 48 && tt <= 57))
-                        if (!(tt >= 97 && tt <= 122))
-                            if (!(tt >= 65 && tt <= 90))
-                                if (tt != 45)
+                    if (!(code >= 48 && code <= 57))
+                        if (!(code >= 97 && code <= 122))
+                            if (!(code >= 65 && code <= 90))
+                                if (code != 45)
                                     return false;
                 }
             }
