@@ -94,8 +94,7 @@ namespace PrintServer
 
         public bool Start()
         {
-            bool isOK = server.Listen(port);
-            return isOK;
+            return server.Listen(port);
         }
 
         public void Stop()
