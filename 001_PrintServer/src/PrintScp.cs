@@ -319,7 +319,7 @@ namespace PrintServer
                         //base-film-session
                         for (Int16 i = 1; i <= Connection.Request.Attributes.Count; i++)
                         {
-                            attr = (DicomObjects.DicomAttribute)Connection.Request.Attributes.get_ItemByIndex(i);
+                            attr = Connection.Request.Attributes.get_ItemByIndex(i);
 
                             if (attr.Value.GetType().ToString() == "System.__ComObject")
                             {
@@ -327,9 +327,9 @@ namespace PrintServer
                                 pds = (DicomObjects.DicomDataSets)attr.Value;
                                 for (int j = 1; j <= pds.Count; j++)
                                 {
-                                    for (int k = 1; k <= ((DicomObjects.DicomDataSet)pds[j]).Attributes.Count; k++)
+                                    for (int k = 1; k <= pds[j].Attributes.Count; k++)
                                     {
-                                        DicomObjects.DicomAttribute attrs = ((DicomObjects.DicomDataSet)pds[j]).Attributes.get_ItemByIndex((Int16)k);
+                                        DicomObjects.DicomAttribute attrs = pds[j].Attributes.get_ItemByIndex((Int16)k);
                                         Console.WriteLine("    ->" + attrs.Group.ToString("x") + " " + attrs.Element.ToString("x") + " " + attrs.Description + "  " + attrs.Value.ToString());
                                     }
                                 }
@@ -397,7 +397,7 @@ namespace PrintServer
 
                         for (Int16 i = 1; i <= Connection.Request.Attributes.Count; i++)
                         {
-                            attr = (DicomObjects.DicomAttribute)Connection.Request.Attributes.get_ItemByIndex(i);
+                            attr = Connection.Request.Attributes.get_ItemByIndex(i);
 
                             if ( attr.Value.GetType().ToString() == "System.__ComObject")
                             {
@@ -405,9 +405,9 @@ namespace PrintServer
                                 pds = (DicomObjects.DicomDataSets )attr.Value;
                                 for (int j = 1; j <= pds.Count; j++)
                                 {
-                                    for (int k = 1; k <= ((DicomObjects.DicomDataSet)pds[j]).Attributes.Count; k++)
+                                    for (int k = 1; k <= pds[j].Attributes.Count; k++)
                                     {
-                                        DicomObjects.DicomAttribute attrs = ((DicomObjects.DicomDataSet)pds[j]).Attributes.get_ItemByIndex((Int16)k);
+                                        DicomObjects.DicomAttribute attrs = pds[j].Attributes.get_ItemByIndex((Int16)k);
                                         Console.WriteLine("    ->" + attrs.Group.ToString("x") + " " + attrs.Element.ToString("x") + " " + attrs.Description + "  " + attrs.Value.ToString());
                                    }
                                 }
@@ -484,7 +484,7 @@ namespace PrintServer
                                     {
                                         for (Int16 i = 1; i <= currentDataset.Attributes.Count; i++)
                                         {
-                                            attr = (DicomObjects.DicomAttribute)currentDataset.Attributes.get_ItemByIndex(i);
+                                            attr = currentDataset.Attributes.get_ItemByIndex(i);
 
                                             if (attr.Group == 0x08 && (attr.Element == 0x0016 || attr.Element == 0x0018))
                                             {
@@ -514,16 +514,16 @@ namespace PrintServer
                         LogMan.LogInfo(1, "N-CREATE   OTHER ACLASS=" + sopClassUid + " AUID=" + auid);
                         for (Int16 i = 1; i <= Connection.Request.Attributes.Count; i++)
                         {
-                            attr = (DicomObjects.DicomAttribute)Connection.Request.Attributes.get_ItemByIndex(i);
+                            attr = Connection.Request.Attributes.get_ItemByIndex(i);
                             if (attr.Value.GetType().ToString() == "System.__ComObject")
                             {
                                 Console.WriteLine(attr.Group.ToString("x") + " " + attr.Element.ToString("x") + " " + attr.Description + "  " + attr.Value.ToString());
                                 pds = (DicomObjects.DicomDataSets)attr.Value;
                                 for (int j = 1; j <= pds.Count; j++)
                                 {
-                                    for (int k = 1; k <= ((DicomObjects.DicomDataSet)pds[j]).Attributes.Count; k++)
+                                    for (int k = 1; k <= pds[j].Attributes.Count; k++)
                                     {
-                                        DicomObjects.DicomAttribute attrs = ((DicomObjects.DicomDataSet)pds[j]).Attributes.get_ItemByIndex((Int16)k);
+                                        DicomObjects.DicomAttribute attrs = pds[j].Attributes.get_ItemByIndex((Int16)k);
                                         Console.WriteLine("    ->" + attrs.Group.ToString("x") + " " + attrs.Element.ToString("x") + " " + attrs.Description + "  " + attrs.Value.ToString());
                                     }
                                 }
@@ -573,7 +573,7 @@ namespace PrintServer
                     Console.WriteLine("N-SET ");
                     for (Int16 i = 1; i <= Connection.Request.Attributes.Count; i++)
                     {
-                        attr = (DicomObjects.DicomAttribute)Connection.Request.Attributes.get_ItemByIndex(i);
+                        attr = Connection.Request.Attributes.get_ItemByIndex(i);
                         logText = attr.Group.ToString("x") + " " + attr.Element.ToString("x") + " " + attr.Description + "  " + attr.Value.ToString();
                         Console.WriteLine(logText);
                         LogMan.LogInfo(1, "         -->" + logText);
