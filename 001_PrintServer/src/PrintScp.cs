@@ -173,13 +173,13 @@ namespace PrintServer
       
                 if (LogType == 2)
                 {
-                    int attr = (int)con.Command.Attributes[0, 0x0100].Value;
+                    int command = (int)con.Command.Attributes[0, 0x0100].Value;
                     string fileName = @"d:\debug";
                     if (!Directory.Exists(fileName))
                     {
                         Directory.CreateDirectory(fileName);
                     }
-                    switch (attr)
+                    switch (command)
                     {
                         //N-GET
                         case 0x0110:
