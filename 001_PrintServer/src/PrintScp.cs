@@ -1031,14 +1031,14 @@ namespace PrintServer
                 format = format.Replace("COL\\","");
             }
             long count = 0;
-            string[] array = format.Split(',');
-            int temp;
-            foreach (var item in array)
+            string[] lineCounts = format.Split(',');
+            int lineCount;
+            foreach (var item in lineCounts)
             {
-                temp = 1;
-                if (int.TryParse(item, out temp))
+                lineCount = 1;
+                if (int.TryParse(item, out lineCount))
                 {
-                    count += temp;
+                    count += lineCount;
                     if (count > ushort.MaxValue) { count = ushort.MaxValue; }
                 }
             }
