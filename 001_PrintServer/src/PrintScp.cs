@@ -786,11 +786,11 @@ namespace PrintServer
             return pdss;
         }
 
-        private void SaveDataSets(DicomObjects.DicomDataSets x, string filename)
+        private void SaveDataSets(DicomObjects.DicomDataSets dataSets, string filename)
         {
 
             DicomObjects.DicomDataSet ds = new DicomObjects.DicomDataSetClass();
-            ds.Attributes.AddExplicit(0x0009, 0x0009, "SQ", x);
+            ds.Attributes.AddExplicit(0x0009, 0x0009, "SQ", dataSets);
             ds.WriteFile(filename, true, "1.2.840.10008.1.2.4.57", 100);
         }
 
