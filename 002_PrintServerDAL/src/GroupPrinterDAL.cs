@@ -293,16 +293,16 @@ namespace PrintServer.DAL
 		public static PrintServer.Model.GroupPrinter ReaderBind(IDataReader dataReader)
 		{
 			PrintServer.Model.GroupPrinter model=new PrintServer.Model.GroupPrinter();
-			object ojb; 
-			ojb = dataReader["GroupPrinterID"];
-			if(ojb != null && ojb != DBNull.Value)
+			object value; 
+			value = dataReader["GroupPrinterID"];
+			if(value != null && value != DBNull.Value)
 			{
-				model.GroupPrinterID=(int)ojb;
+				model.GroupPrinterID=(int)value;
 			}
-			ojb = dataReader["GroupID"];
-			if(ojb != null && ojb != DBNull.Value)
+			value = dataReader["GroupID"];
+			if(value != null && value != DBNull.Value)
 			{
-				model.GroupID=(int)ojb;
+				model.GroupID=(int)value;
 			}
 			model.Printer=dataReader["Printer"].ToString();
 			return model;

@@ -307,11 +307,11 @@ namespace PrintServer.DAL
         public static PrintServer.Model.Modality ReaderBind(IDataReader dataReader)
         {
             PrintServer.Model.Modality model = new PrintServer.Model.Modality();
-            object ojb;
-            ojb = dataReader["ModalityID"];
-            if (ojb != null && ojb != DBNull.Value)
+            object value;
+            value = dataReader["ModalityID"];
+            if (value != null && value != DBNull.Value)
             {
-                model.ModalityID = (int)ojb;
+                model.ModalityID = (int)value;
             }
             model.IP = dataReader["IP"].ToString();
             model.Lut = dataReader["lut"].ToString();

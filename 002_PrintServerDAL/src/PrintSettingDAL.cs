@@ -325,21 +325,21 @@ namespace PrintServer.DAL
         public static  PrintServer.Model.PrintSetting ReaderBind(IDataReader dataReader)
         {
             PrintServer.Model.PrintSetting model = new PrintServer.Model.PrintSetting();
-            object ojb; 
-            ojb = dataReader["PrintSettingID"];
-            if(ojb != null && ojb != DBNull.Value)
+            object value; 
+            value = dataReader["PrintSettingID"];
+            if(value != null && value != DBNull.Value)
             {
-            model.PrintSettingID=(int)ojb;
+            model.PrintSettingID=(int)value;
             }
-            ojb = dataReader["PrintSetting.ModalityID"];
-            if(ojb != null && ojb != DBNull.Value)
+            value = dataReader["PrintSetting.ModalityID"];
+            if(value != null && value != DBNull.Value)
             {
-            model.ModalityID=(int)ojb;
+            model.ModalityID=(int)value;
             }
-            ojb = dataReader["Modalitykey"];
-            if (ojb != null && ojb != DBNull.Value)
+            value = dataReader["Modalitykey"];
+            if (value != null && value != DBNull.Value)
             {
-                model.ModalityKey = ojb.ToString();
+                model.ModalityKey = value.ToString();
             }
             model.FilmSize = dataReader["FilmSize"].ToString();
             model.Printer = dataReader["Printer"].ToString();
