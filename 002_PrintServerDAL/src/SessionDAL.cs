@@ -414,14 +414,14 @@ namespace PrintServer.DAL
 			{
 				strSql.Append(" where "+strWhere);
 			}
-			object obj = DbHelperSQL.GetSingle(strSql.ToString());
-			if (obj == null)
+			object count = DbHelperSQL.GetSingle(strSql.ToString());
+			if (count == null)
 			{
 				return 0;
 			}
 			else
 			{
-				return Convert.ToInt32(obj);
+				return Convert.ToInt32(count);
 			}
 		}
 
