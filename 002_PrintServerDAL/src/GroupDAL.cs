@@ -64,10 +64,10 @@ namespace PrintServer.DAL
 		/// </summary>
 		public static PrintServer.Model.Group GetModel(string strWhere)
 		{
-			List<PrintServer.Model.Group> list = GetListArray(strWhere);
-			if (list.Count > 0)
+			List<PrintServer.Model.Group> groups = GetListArray(strWhere);
+			if (groups.Count > 0)
 			{
-				return list[0];
+				return groups[0];
 			}
 			return null;
 		}
@@ -84,7 +84,7 @@ namespace PrintServer.DAL
 			{
 				strSql.Append(" where "+strWhere);
 			}
-			List<PrintServer.Model.Group> list = new List<PrintServer.Model.Group>();
+			List<PrintServer.Model.Group> groups = new List<PrintServer.Model.Group>();
 			using(IDataReader dr = DbHelperSQL.ExecuteReader(strSql.ToString()))
 			{
 				while(dr.Read())
@@ -92,10 +92,10 @@ namespace PrintServer.DAL
 					PrintServer.Model.Group model = new PrintServer.Model.Group();
 					model.GroupID = (int)dr["GroupID"];
 					model.GroupName = dr["GroupName"].ToString();
-					list.Add(model);
+					groups.Add(model);
 				}
 			}
-			return list;
+			return groups;
 		}
 	}
 }

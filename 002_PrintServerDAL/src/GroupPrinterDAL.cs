@@ -275,16 +275,16 @@ namespace PrintServer.DAL
 			{
 				strSql.Append(" where "+strWhere);
 			}
-			List<PrintServer.Model.GroupPrinter> list = new List<PrintServer.Model.GroupPrinter>();
+			List<PrintServer.Model.GroupPrinter> groupPrinters = new List<PrintServer.Model.GroupPrinter>();
 
 			using(IDataReader dr = DbHelperSQL.ExecuteReader(strSql.ToString(), new OleDbParameter[]{}))
 			{
 				while(dr.Read())
 				{
-					list.Add(ReaderBind(dr));
+					groupPrinters.Add(ReaderBind(dr));
 				}
 			}
-			return list;                      
+			return groupPrinters;                      
 		}
 
 		/// <summary>

@@ -291,16 +291,16 @@ namespace PrintServer.DAL
             {
                 strSql.Append(" where " + strWhere);
             }
-            List<PrintServer.Model.Modality> lis = new List<PrintServer.Model.Modality>();
+            List<PrintServer.Model.Modality> modalities = new List<PrintServer.Model.Modality>();
             using (IDataReader dr = DbHelperSQL.ExecuteReader(strSql.ToString()))
             {
                 while (dr.Read())
                 {
-                    lis.Add(ReaderBind(dr));
+                    modalities.Add(ReaderBind(dr));
 
                 }
             }
-            return lis;
+            return modalities;
         }
 
 

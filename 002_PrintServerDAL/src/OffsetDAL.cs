@@ -55,15 +55,15 @@ namespace PrintServer.DAL
 			{
 				strSql.Append(" where "+strWhere);
 			}
-			List<PrintServer.Model.Offset> list = new List<PrintServer.Model.Offset>();
+			List<PrintServer.Model.Offset> offsets = new List<PrintServer.Model.Offset>();
 			using(IDataReader dr = DbHelperSQL.ExecuteReader(strSql.ToString()))
 			{
 				while(dr.Read())
 				{
-					list.Add(ReaderBind(dr));
+					offsets.Add(ReaderBind(dr));
 				}
 			}
-			return list;
+			return offsets;
 		}
 
 		/// <summary>

@@ -234,16 +234,16 @@ namespace PrintServer.DAL
 			{
 				strSql.Append(" where "+strWhere);
 			}
-			List<PrintServer.Model.PaperSourceEntity> list = new List<PrintServer.Model.PaperSourceEntity>();
+			List<PrintServer.Model.PaperSourceEntity> paperSources = new List<PrintServer.Model.PaperSourceEntity>();
 
 			using(IDataReader dr = DbHelperSQL.ExecuteReader(strSql.ToString(), new OleDbParameter[]{}))
 			{
 				while(dr.Read())
 				{
-					list.Add(ReaderBind(dr));
+					paperSources.Add(ReaderBind(dr));
 				}
 			}
-			return list;                      
+			return paperSources;                      
 		}
 
 		/// <summary>

@@ -309,16 +309,16 @@ namespace PrintServer.DAL
             {
                 strSql.Append(" where " + strWhere);
             }
-            List<PrintServer.Model.PrintSetting> lis = new List<PrintServer.Model.PrintSetting>();
+            List<PrintServer.Model.PrintSetting> printSettings = new List<PrintServer.Model.PrintSetting>();
             using (IDataReader dr = DbHelperSQL.ExecuteReader(strSql.ToString()))
             {
                 while (dr.Read())
                 {
-                    lis.Add(ReaderBind(dr));
+                    printSettings.Add(ReaderBind(dr));
 
                 }
             }
-            return lis;
+            return printSettings;
         }
 
 

@@ -55,12 +55,12 @@ namespace PrintServer.BLL
 		/// </summary>
 		public static List<Session> GetModels(string strWhere)
 		{
-			List<Session> list = new List<Session>();
+			List<Session> sessions = new List<Session>();
 			foreach (DataRow row in SessionDAL.GetList(strWhere).Tables[0].Rows)
 			{
-				list.Add(SessionDAL.DataRowToModel(row));
+				sessions.Add(SessionDAL.DataRowToModel(row));
 			}
-			return list;
+			return sessions;
 		}
 	}
 }
