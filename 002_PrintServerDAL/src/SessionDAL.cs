@@ -452,17 +452,17 @@ namespace PrintServer.DAL
         public static bool UpdateDelFlag(string sessionUID, bool isDel)
         {
             StringBuilder strSql = new StringBuilder();
-            int flag = 0; 
+            int delFlag = 0; 
             if(isDel)
             {
-                flag = 1;
+                delFlag = 1;
             }
             else
             {
-                flag=0;
+                delFlag=0;
             }
 
-            strSql.Append("update [Session] set DelFlag=" + flag + "  where SessionUID=@SessionUID");
+            strSql.Append("update [Session] set DelFlag=" + delFlag + "  where SessionUID=@SessionUID");
             OleDbParameter[] parameters = {
                     new OleDbParameter("@SessionUID", OleDbType.VarWChar,80)            };
             parameters[0].Value = sessionUID ?? string.Empty;
