@@ -62,8 +62,8 @@ namespace Maticsoft.DBUtility
 		/// </summary>
 		public static bool Exists(string strSql, params OleDbParameter[] cmdParms)
 		{
-			object obj = GetSingle(strSql, cmdParms);
-			return obj != null && int.Parse(obj.ToString()) != 0;
+			object result = GetSingle(strSql, cmdParms);
+			return result != null && int.Parse(result.ToString()) != 0;
 		}
 
 		/// <summary>
@@ -86,12 +86,12 @@ namespace Maticsoft.DBUtility
 			using (JetConnection connection = new JetConnection(connectionString))
 			{
 				JetCommand cmd = PrepareCommand(connection, SQLString, cmdParms);
-				object obj = cmd.ExecuteScalar();
-				if (obj == null || obj == DBNull.Value)
+				object result = cmd.ExecuteScalar();
+				if (result == null || result == DBNull.Value)
 				{
 					return null;
 				}
-				return obj;
+				return result;
 			}
 		}
 
