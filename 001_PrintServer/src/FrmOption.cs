@@ -777,9 +777,9 @@ namespace PrintServer
 			bool isExitShutdown = true;
 			bool.TryParse(iniClass.GetString("选项", "退出后关机", "true"), out isExitShutdown);
             this.chkExitShutdown.Checked = isExitShutdown;
-			bool isSave = true;
-			bool.TryParse(iniClass.GetString("选项", "存储打印数据", "false"), out isSave);
-            this.chkSave.Checked = isSave;
+			bool isChecked = true;
+			bool.TryParse(iniClass.GetString("选项", "存储打印数据", "false"), out isChecked);
+            this.chkSave.Checked = isChecked;
 			string valueText = iniClass.GetString("选项", "定时锁定", "5").Trim();
 			int value = 5;
 			if (!int.TryParse(valueText, out value))
@@ -791,28 +791,28 @@ namespace PrintServer
             if (value > (int)this.spnLock.Properties.MaxValue)
                 value %= (int)this.spnLock.Properties.MaxValue;
             this.spnLock.Value = value;
-			isSave = false;
-			bool.TryParse(iniClass.GetString("选项", "存储最后的打印图像", "False"), out isSave);
-            this.chkIsSaveBmp.Checked = isSave;
-			isSave = false;
-			bool.TryParse(iniClass.GetString("选项", "以黑色填充整个可打印区域", "False"), out isSave);
-            this.chkIsDrawBlackWholePrintable.Checked = isSave;
-			isSave = false;
-			bool.TryParse(iniClass.GetString("选项", "多线程模式打印", "False"), out isSave);
-            this.chkisMultiThreadPrint.Checked = isSave;
-			isSave = false;
-			bool.TryParse(iniClass.GetString("选项", "反转打印", "False"), out isSave);
-            this.chkIsFlipPrint.Checked = isSave;
-			// isSave is not reset before this parse, but TryParse always assigns it, so the
+			isChecked = false;
+			bool.TryParse(iniClass.GetString("选项", "存储最后的打印图像", "False"), out isChecked);
+            this.chkIsSaveBmp.Checked = isChecked;
+			isChecked = false;
+			bool.TryParse(iniClass.GetString("选项", "以黑色填充整个可打印区域", "False"), out isChecked);
+            this.chkIsDrawBlackWholePrintable.Checked = isChecked;
+			isChecked = false;
+			bool.TryParse(iniClass.GetString("选项", "多线程模式打印", "False"), out isChecked);
+            this.chkisMultiThreadPrint.Checked = isChecked;
+			isChecked = false;
+			bool.TryParse(iniClass.GetString("选项", "反转打印", "False"), out isChecked);
+            this.chkIsFlipPrint.Checked = isChecked;
+			// isChecked is not reset before this parse, but TryParse always assigns it, so the
 			// previous value has no effect.
-			bool.TryParse(iniClass.GetString("选项", "横向打印时打印页眉页脚", "False"), out isSave);
-            this.chkIS_LANDSCAPE_HEADER.Checked = isSave;
-			isSave = false;
-			bool.TryParse(iniClass.GetString("选项", "按原始宽高比打印", "False"), out isSave);
-            this.chkIS_STRETCH_PRINT.Checked = isSave;
-			isSave = false;
-			bool.TryParse(iniClass.GetString("选项", "不按原始宽高比打印时拉伸图像", "False"), out isSave);
-            this.chkIS_STRETCH_IMAGE.Checked = isSave;
+			bool.TryParse(iniClass.GetString("选项", "横向打印时打印页眉页脚", "False"), out isChecked);
+            this.chkIS_LANDSCAPE_HEADER.Checked = isChecked;
+			isChecked = false;
+			bool.TryParse(iniClass.GetString("选项", "按原始宽高比打印", "False"), out isChecked);
+            this.chkIS_STRETCH_PRINT.Checked = isChecked;
+			isChecked = false;
+			bool.TryParse(iniClass.GetString("选项", "不按原始宽高比打印时拉伸图像", "False"), out isChecked);
+            this.chkIS_STRETCH_IMAGE.Checked = isChecked;
 			valueText = iniClass.GetString("选项", "延时多少秒启动", "0").Trim();
 			value = 0;
 			if (!int.TryParse(valueText, out value))
