@@ -722,7 +722,7 @@ namespace PrintServer
 
         private void btnApply_Click(object sender, EventArgs e)
         {
-            // An empty name stops the save; the name must also pass isLegalNumber, because it
+            // An empty name stops the save; the name must also pass isLegalName, because it
             // becomes a file name.
             if (cmbLut.Text.Trim() == string.Empty)
             {
@@ -730,7 +730,7 @@ namespace PrintServer
                 cmbLut.Focus();
                 return;
             }
-            if(!isLegalNumber(cmbLut.Text.Trim()))
+            if(!isLegalName(cmbLut.Text.Trim()))
             {
                 XtraMessageBox.Show(this.RES_CONTAIN_INVALID_CHAR, RES_INFOMATION, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 cmbLut.Focus();
@@ -992,7 +992,7 @@ namespace PrintServer
         #endregion
 
         #region 判断名称合法性
-        public bool isLegalNumber(string str)//判断是否是字母，数字，或者中文
+        public bool isLegalName(string str)//判断是否是字母，数字，或者中文
         {
             // A character passes when it lies in the ideograph range of IsChineseLetter, or, after
             // lowercasing, is a digit, a lowercase letter or a hyphen; "Chest-01" therefore passes
