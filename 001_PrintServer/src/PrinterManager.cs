@@ -542,8 +542,8 @@ namespace PrintServer
             Rectangle r;
             r = new Rectangle(rec.X, rec.Y, rec.Width, rec.Height);
 
-            float a = (float)rec.Height / (float)rec.Width;
-            float b = (float)bmp.Height / (float)bmp.Width;
+            float a = (float)rec.Height / rec.Width;
+            float b = (float)bmp.Height / bmp.Width;
             int k = 0;
 
             if (a >= b)
@@ -624,7 +624,7 @@ namespace PrintServer
             int height = 0;
             int left = 0;
             int top = 0;
-            float ratioPrint = (float)rect.Height / (float)rect.Width;
+            float ratioPrint = rect.Height / rect.Width;
 
             float rationFilm = 0;
             if (IS_STRETCH_PRINT)
@@ -1317,8 +1317,8 @@ namespace PrintServer
             r = new Rectangle(rec.X, rec.Y, rec.Width, rec.Height);
             if (!IS_STRETCH_PRINT || !IS_STRETCH_IMAGE)
             {
-                float a = (float)rec.Height / (float)rec.Width;
-                float b = (float)bmp.Height / (float)bmp.Width;
+                float a = (float)rec.Height / rec.Width;
+                float b = (float)bmp.Height / bmp.Width;
 
                 int k = 0;
                 if (a >= b)
