@@ -284,15 +284,15 @@ namespace PrintServer
                 if (DictionaryPrintSetting.ContainsKey(modalityKey))
                 {
                     Dictionary<string, PrintSetting> dic = DictionaryPrintSetting[modalityKey];
-                    string ss = GetFilmType();
-                    if (ss != "COLOR")
+                    string settingKey = GetFilmType();
+                    if (settingKey != "COLOR")
                     {
-                        ss = "GRAYSCALE";
+                        settingKey = "GRAYSCALE";
                     }
-                    ss = filmsize + "_" + ss;
-                    if (dic.ContainsKey(ss))
+                    settingKey = filmsize + "_" + settingKey;
+                    if (dic.ContainsKey(settingKey))
                     {
-                        PrintSetting ps = dic[ss];
+                        PrintSetting ps = dic[settingKey];
                         if (ps != null)
                         {
                             string Printer = ps.Printer.ToUpper().Trim();
@@ -390,26 +390,26 @@ namespace PrintServer
         }
         private void SetPaperSource(PrintDocument doc)
         {
-            PaperSize p = doc.DefaultPageSettings.PaperSize;
-            if(p == null) 
+            PaperSize paperSize = doc.DefaultPageSettings.PaperSize;
+            if(paperSize == null) 
                 return;
             string printerName = doc.PrinterSettings.PrinterName.ToUpper().Trim();
             if (DicPaperSource.ContainsKey(printerName))
             {
                 Dictionary<string, string> dic = DicPaperSource[printerName];
-                if (dic.ContainsKey(p.PaperName.ToUpper().Trim()))
+                if (dic.ContainsKey(paperSize.PaperName.ToUpper().Trim()))
                 {
-                    string desc = dic[p.PaperName.ToUpper().Trim()];
+                    string sourceName = dic[paperSize.PaperName.ToUpper().Trim()];
                     for (int j = 0; j < doc.PrinterSettings.PaperSources.Count; j++)
                     {
-                        PaperSource m = doc.PrinterSettings.PaperSources[j];
-                        if (m.SourceName.Trim().ToUpper() == desc)
+                        PaperSource source = doc.PrinterSettings.PaperSources[j];
+                        if (source.SourceName.Trim().ToUpper() == sourceName)
                         {
-                            doc.DefaultPageSettings.PaperSource = m;
+                            doc.DefaultPageSettings.PaperSource = source;
 
                             string logStr = (isEnglish ? "          Printer：" : "          打印机：") 
                                 + doc.PrinterSettings.PrinterName + (isEnglish ? "  Paper：" : "  纸张类型：") 
-                                + p.PaperName + (isEnglish ? "  Source：" : "  纸张来源：") + m.SourceName + (isEnglish ? "    Set Paper Source Success！" : "    设置纸张来源成功！");
+                                + paperSize.PaperName + (isEnglish ? "  Source：" : "  纸张来源：") + source.SourceName + (isEnglish ? "    Set Paper Source Success！" : "    设置纸张来源成功！");
                             LogMan.LogInfo(1, logStr);
                             return;
                         }
@@ -522,14 +522,14 @@ namespace PrintServer
             {
                 return "MONO";
             }
-            DicomObjects.DicomDataSets dss = (DicomObjects.DicomDataSets)ds.Attributes[0x2010, 0x510].Value;
-            if (dss.Count == 0)
+            DicomObjects.DicomDataSets filmBoxes = (DicomObjects.DicomDataSets)ds.Attributes[0x2010, 0x510].Value;
+            if (filmBoxes.Count == 0)
             {
                 return "MONO";
             }
-            DicomObjects.DicomDataSet ds1 = dss[1];
-            DicomObjects.DicomAttribute da = ds1.Attributes[0x2020, 0x110];
-            if (!da.Exists)
+            DicomObjects.DicomDataSet firstBox = filmBoxes[1];
+            DicomObjects.DicomAttribute grayscaleImages = firstBox.Attributes[0x2020, 0x110];
+            if (!grayscaleImages.Exists)
                 return "COLOR";
             else
                 return "MONO";
@@ -601,13 +601,13 @@ namespace PrintServer
             }
             float t = 0;
 
-            bool bV = false;
+            bool rotateImages = false;
 
             if (rect.Width > rect.Height)
             {
                 if (orientation == "PORTRAIT")
                 {
-                    bV = true;
+                    rotateImages = true;
                 }
             }
             else
@@ -707,7 +707,7 @@ namespace PrintServer
             #endregion
 
             #region  画表头与标尾
-            bool bprint = false;
+            bool headerOrFooterPrinted = false;
             Rectangle card = new Rectangle();
             string filmType = GetFilmType();
             Image bmp = GetPageImage(modalityKey, filmsize, filmType, "HOSPITALNAME");
@@ -733,7 +733,7 @@ namespace PrintServer
                         card.Y = top;
                         card.Height = height;
                         card.Width = left - (int)rect.Left;
-                        bprint = true;
+                        headerOrFooterPrinted = true;
                         PrintPageImage(e.Graphics, bmp, card);
                         if (bmp != null) bmp.Dispose();
                         bmp = null;
@@ -749,7 +749,7 @@ namespace PrintServer
                     card.Y = (int)rect.Top;
                     card.Width = width;
                     card.Height = top - (int)rect.Top;
-                    bprint = true;
+                    headerOrFooterPrinted = true;
                     PrintPageImage(e.Graphics, bmp, card);
                     bmp.Dispose();
                     bmp = null;
@@ -779,7 +779,7 @@ namespace PrintServer
 
                         card.Width = (int)(rect.Width - left - width);
                         card.Height = height;
-                        bprint = true;
+                        headerOrFooterPrinted = true;
                         PrintPageImage(e.Graphics, bmp, card);
                         if (bmp != null) bmp.Dispose();
                         bmp = null;
@@ -795,7 +795,7 @@ namespace PrintServer
                     card.Y = top + height;
                     card.Width = width;
                     card.Height = (int)(rect.Height - card.Top);
-                    bprint = true;
+                    headerOrFooterPrinted = true;
                     PrintPageImage(e.Graphics, bmp, card);
                     bmp.Dispose();
                     bmp = null;
@@ -1001,7 +1001,7 @@ namespace PrintServer
                                     {
                                         SaveBitmap(pic, (i - 1) * column + j);
 
-                                        PrintBitmap(e.Graphics, pic, r, bV);
+                                        PrintBitmap(e.Graphics, pic, r, rotateImages);
                                         pic.Dispose();
                                         pic = null;
                                         GC.Collect();
@@ -1029,8 +1029,8 @@ namespace PrintServer
                     return;
                 }
                 List<int> rows = new List<int>();
-                string[] ss = format.Split(',');
-                foreach (string s in ss)
+                string[] parts = format.Split(',');
+                foreach (string s in parts)
                 {
                     int size = 1;
                     if (int.TryParse(s, out size))
@@ -1051,7 +1051,7 @@ namespace PrintServer
                     return;
                 }
                 int k = 1;
-                if (bV)
+                if (rotateImages)
                 {
                     IS_STANDARD_FORMAT = !IS_STANDARD_FORMAT;
                 }
@@ -1142,7 +1142,7 @@ namespace PrintServer
                                     else
                                     {
                                         SaveBitmap(pic, k);
-                                        PrintBitmap(e.Graphics, pic, r, bV);
+                                        PrintBitmap(e.Graphics, pic, r, rotateImages);
                                     }
                                 }
                             }
@@ -1250,7 +1250,7 @@ namespace PrintServer
                                     else
                                     {
                                         SaveBitmap(pic, k);
-                                        PrintBitmap(e.Graphics, pic, r, bV);
+                                        PrintBitmap(e.Graphics, pic, r, rotateImages);
                                     }
                                 }
                             }
@@ -1261,7 +1261,7 @@ namespace PrintServer
             #endregion
 
             #region  打印彩色块
-            if (!bprint)
+            if (!headerOrFooterPrinted)
             {
                 if (isPrintColorBlock)
                 {
@@ -1470,11 +1470,11 @@ namespace PrintServer
             localPrintServer.Refresh();
 
             EnumeratedPrintQueueTypes[] enumerationFlags = { EnumeratedPrintQueueTypes.Local, EnumeratedPrintQueueTypes.Connections };
-            foreach (PrintQueue p in localPrintServer.GetPrintQueues(enumerationFlags))
+            foreach (PrintQueue queue in localPrintServer.GetPrintQueues(enumerationFlags))
             {
-                if (p.Name.ToUpper().Trim() == PrinterName.ToUpper().Trim())
+                if (queue.Name.ToUpper().Trim() == PrinterName.ToUpper().Trim())
                 {
-                    return p;
+                    return queue;
                 }
             }
             return null;
@@ -1498,11 +1498,11 @@ namespace PrintServer
         private string GetPrinterByJobsCountMinium(List<string> printers)
         {
             string printer = string.Empty;
-            Dictionary<string, int> dTemp = new Dictionary<string, int>();
+            Dictionary<string, int> jobCounts = new Dictionary<string, int>();
             foreach (string p in printers)
             {
                 int count = GetPrinterJobsCount(p);
-                dTemp.Add(p, count);
+                jobCounts.Add(p, count);
                 if (isEnglish)
                 {
                     LogMan.LogInfo(1, "【Printer Array】 Printer " + p + " Jobs：" + count);
@@ -1515,7 +1515,7 @@ namespace PrintServer
             int minCount = 9999999;
 
             string status = string.Empty;
-            foreach (var item in dTemp)
+            foreach (var item in jobCounts)
             {
                 if (IsPrinterOffline(item.Key))//脱机
                 {
@@ -1556,7 +1556,7 @@ namespace PrintServer
             // job, rather than the system's default printer.
             if (printer == string.Empty)
             {
-                foreach (var item in dTemp)
+                foreach (var item in jobCounts)
                 {
                     if (item.Value < minCount)
                     {
@@ -1690,8 +1690,8 @@ namespace PrintServer
                     }
                     else if (CheckFlagsEnumEquals(ji.JobStatus, PrintJobStatus.Printing))
                     {
-                        int Second = (int)DateTime.Now.Subtract(ji.TimeJobSubmitted.ToLocalTime()).TotalSeconds;
-                        if (Second > allowTimeSecond)
+                        int seconds = (int)DateTime.Now.Subtract(ji.TimeJobSubmitted.ToLocalTime()).TotalSeconds;
+                        if (seconds > allowTimeSecond)
                         {
                             msg = "打印任务超过 " + allowTimeSecond.ToString() + " 秒未打印完成";
                         }
