@@ -542,21 +542,21 @@ namespace PrintServer
             Rectangle r;
             r = new Rectangle(rec.X, rec.Y, rec.Width, rec.Height);
 
-            float a = (float)rec.Height / rec.Width;
-            float b = (float)bmp.Height / bmp.Width;
-            int k = 0;
+            float cellRatio = (float)rec.Height / rec.Width;
+            float imageRatio = (float)bmp.Height / bmp.Width;
+            int spare = 0;
 
-            if (a >= b)
+            if (cellRatio >= imageRatio)
             {
-                k = (int)(rec.Height - rec.Width * b);
-                r.Y += k / 2;
-                r.Height -= k;
+                spare = (int)(rec.Height - rec.Width * imageRatio);
+                r.Y += spare / 2;
+                r.Height -= spare;
             }
             else
             {
-                k = (int)(rec.Width - rec.Height / b);
-                r.X += k / 2;
-                r.Width -= k;
+                spare = (int)(rec.Width - rec.Height / imageRatio);
+                r.X += spare / 2;
+                r.Width -= spare;
             }
             try
             {
@@ -1317,21 +1317,21 @@ namespace PrintServer
             r = new Rectangle(rec.X, rec.Y, rec.Width, rec.Height);
             if (!IS_STRETCH_PRINT || !IS_STRETCH_IMAGE)
             {
-                float a = (float)rec.Height / rec.Width;
-                float b = (float)bmp.Height / bmp.Width;
+                float cellRatio = (float)rec.Height / rec.Width;
+                float imageRatio = (float)bmp.Height / bmp.Width;
 
-                int k = 0;
-                if (a >= b)
+                int spare = 0;
+                if (cellRatio >= imageRatio)
                 {
-                    k = (int)(rec.Height - rec.Width * b);
-                    r.Y += k / 2;
-                    r.Height -= k;
+                    spare = (int)(rec.Height - rec.Width * imageRatio);
+                    r.Y += spare / 2;
+                    r.Height -= spare;
                 }
                 else
                 {
-                    k = (int)(rec.Width - rec.Height / b);
-                    r.X += k / 2;
-                    r.Width -= k;
+                    spare = (int)(rec.Width - rec.Height / imageRatio);
+                    r.X += spare / 2;
+                    r.Width -= spare;
                 }
             }
 
