@@ -504,8 +504,7 @@ namespace PrintServer
 
             try
             {
-                Image img = Image.FromStream(new MemoryStream(File.ReadAllBytes(file)));
-                return img;
+                return Image.FromStream(new MemoryStream(File.ReadAllBytes(file)));
             }
             catch (Exception ee)
             {
@@ -516,8 +515,7 @@ namespace PrintServer
 
         private string GetFilmType()
         {
-            DicomObjects.DicomDataSet ds = null;
-            ds = actionitem;
+            DicomObjects.DicomDataSet ds = actionitem;
             if (ds.Attributes[0x2010, 0x510].Value == null)
             {
                 return "MONO";
@@ -921,8 +919,7 @@ namespace PrintServer
                                     r.Width = w;
                                     r.Height = h;
 
-                                    Form f = parent;
-                                    ThreadSafeInvoke(f, new MethodInvoker(delegate
+                                    ThreadSafeInvoke(parent, new MethodInvoker(delegate
                                     {
                                         IntPtr ptr = new IntPtr();
 
@@ -1122,8 +1119,7 @@ namespace PrintServer
                                     r.Width = w;
                                     r.Height = h;
 
-                                    Form f = parent;
-                                    ThreadSafeInvoke(f, new MethodInvoker(delegate
+                                    ThreadSafeInvoke(parent, new MethodInvoker(delegate
                                     {
                                         IntPtr ptr = new IntPtr(image.Picture().Handle);
                                         if (ptr.ToInt32() == 0)
@@ -1230,8 +1226,7 @@ namespace PrintServer
                                     r.Width = w;
                                     r.Height = h;
 
-                                    Form f = parent;
-                                    ThreadSafeInvoke(f, new MethodInvoker(delegate
+                                    ThreadSafeInvoke(parent, new MethodInvoker(delegate
                                     {
                                         IntPtr ptr = new IntPtr(image.Picture().Handle);
                                         if (ptr.ToInt32() == 0)
