@@ -493,10 +493,10 @@ namespace PrintServer
                 return null;
             }
 
-            int modality = dictionaryModality[key];
+            int modalityId = dictionaryModality[key];
 
             string basedir = Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName) + "\\Layout";
-            string file = basedir + "\\" + FormatInt(modality, 4) + "_" + film + "_" + type + "_" + filmsize + ".png";
+            string file = basedir + "\\" + FormatInt(modalityId, 4) + "_" + film + "_" + type + "_" + filmsize + ".png";
             if (!File.Exists(file))
             {
                 return null;
