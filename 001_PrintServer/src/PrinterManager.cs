@@ -467,8 +467,7 @@ namespace PrintServer
                 return;
             try
             {
-                int ii = index + 100;
-                string id = ii.ToString().Substring(1, 2);
+                string id = (index + 100).ToString().Substring(1, 2);
                 pic.Save("d:\\" + id + ".bmp");
             }
             catch (Exception ee)
