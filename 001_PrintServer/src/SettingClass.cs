@@ -453,7 +453,7 @@ namespace PrintServer
 				headerPercent = headerPercent / 100.0;
 			}
 			
-			bool isStretchPrint = true;
+			bool parsedValue = true;
 			
 			// bool.TryParse writes false into the field when the text does not parse, so after the
 			// inversion below a bad value gives IS_STRETCH_PRINT = true.
@@ -466,62 +466,62 @@ namespace PrintServer
 			bool.TryParse(ini.GetString("选项","不按原始宽高比打印时拉伸图像","false"),out IS_STRETCH_IMAGE);
 			
 			
-			// isStretchPrint is only a scratch variable for the parses from here on; unlike these
+			// parsedValue is only a scratch variable for the parses from here on; unlike these
 			// two flags, the flags below become true when their value does not parse.
 			if(!bool.TryParse(ini.GetString("选项","存储最后的打印图像","false"),out isSaveBmp))
 			{
 				isSaveBmp = false;
 			}
 			
-			isStretchPrint = true;
+			parsedValue = true;
 			
-			if(bool.TryParse(ini.GetString("选项","激光打印机输出灰阶胶片时打印色块","true"),out isStretchPrint))
+			if(bool.TryParse(ini.GetString("选项","激光打印机输出灰阶胶片时打印色块","true"),out parsedValue))
 			{
-				isPrintColorBlock = isStretchPrint;
+				isPrintColorBlock = parsedValue;
 			}
 			else
 			{
 				isPrintColorBlock = true;
 			}
 			
-			isStretchPrint = true;
+			parsedValue = true;
 			
-			if(bool.TryParse(ini.GetString("选项","以黑色填充整个可打印区域","false"),out isStretchPrint))
+			if(bool.TryParse(ini.GetString("选项","以黑色填充整个可打印区域","false"),out parsedValue))
 			{
-				isDrawBlackWholePrintable = isStretchPrint;
+				isDrawBlackWholePrintable = parsedValue;
 			}
 			else
 			{
 				isDrawBlackWholePrintable = true;
 			}
 			
-			isStretchPrint = true;
+			parsedValue = true;
 			
-			if(bool.TryParse(ini.GetString("选项","反转打印","false"),out isStretchPrint))
+			if(bool.TryParse(ini.GetString("选项","反转打印","false"),out parsedValue))
 			{
-				isFlipPrint = isStretchPrint;
+				isFlipPrint = parsedValue;
 			}
 			else
 			{
 				isFlipPrint = true;
 			}
 			
-			isStretchPrint = true;
+			parsedValue = true;
 			
-			if(bool.TryParse(ini.GetString("选项","横向打印时打印页眉页脚","true"),out isStretchPrint))
+			if(bool.TryParse(ini.GetString("选项","横向打印时打印页眉页脚","true"),out parsedValue))
 			{
-				IS_LANDSCAPE_HEADER = isStretchPrint;
+				IS_LANDSCAPE_HEADER = parsedValue;
 			}
 			else
 			{
 				IS_LANDSCAPE_HEADER = true;
 			}
 			
-			isStretchPrint = true;
+			parsedValue = true;
 			
-			if(bool.TryParse(ini.GetString("选项","存储打印数据","false"),out isStretchPrint))
+			if(bool.TryParse(ini.GetString("选项","存储打印数据","false"),out parsedValue))
 			{
-				IsSave = isStretchPrint;
+				IsSave = parsedValue;
 			}
 			else
 			{
