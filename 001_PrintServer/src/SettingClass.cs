@@ -295,32 +295,32 @@ namespace PrintServer
 			
 			Dictionary<string,PrintServer.Model.PrintSetting> dic;
 			
-			string key2 = string.Empty;
+			string settingKey = string.Empty;
 			
 			foreach(PrintServer.Model.PrintSetting ps in lst)
 			{
 				dic = null;
 				
-				key2 = ps.FilmSize + "_" + ps.PrintType.Trim().ToUpper();
+				settingKey = ps.FilmSize + "_" + ps.PrintType.Trim().ToUpper();
 				
 				if(dictionaryPrintSetting.ContainsKey(ps.ModalityKey))
 				{
 				
 					dic = dictionaryPrintSetting[ps.ModalityKey];
 					
-					if(dic.ContainsKey(key2))
+					if(dic.ContainsKey(settingKey))
 					{
-						dic[key2] = ps;
+						dic[settingKey] = ps;
 					}
 					else
 					{
-						dic.Add(key2, ps);
+						dic.Add(settingKey, ps);
 					}
 				}
 				else
 				{
            		   dic = new Dictionary<string, PrintServer.Model.PrintSetting>();
-				   dic.Add(key2, ps);
+				   dic.Add(settingKey, ps);
 				   dictionaryPrintSetting.Add(ps.ModalityKey, dic);
 				}
 			}
@@ -348,28 +348,28 @@ namespace PrintServer
 			
 			dictionaryModality.Clear();
 			
-			string key2 = string.Empty;
+			string hostKey = string.Empty;
 			
-			foreach(PrintServer.Model.Modality ps in hosts)
+			foreach(PrintServer.Model.Modality modality in hosts)
 			{
-				key2 = ps.IP + "_" + ps.AETitle;
+				hostKey = modality.IP + "_" + modality.AETitle;
 				
-				if(hostsLut.ContainsKey(key2))
+				if(hostsLut.ContainsKey(hostKey))
 				{
-				    hostsLut[key2] = ps.Lut;
+				    hostsLut[hostKey] = modality.Lut;
 				}
 				else
 				{
-					hostsLut.Add(key2, ps.Lut);
+					hostsLut.Add(hostKey, modality.Lut);
 				}
 				
-				if(dictionaryModality.ContainsKey(key2))
+				if(dictionaryModality.ContainsKey(hostKey))
 				{
-					dictionaryModality[key2] = ps.ModalityID;
+					dictionaryModality[hostKey] = modality.ModalityID;
 				}
 				else
 				{
-					dictionaryModality.Add(key2, ps.ModalityID);
+					dictionaryModality.Add(hostKey, modality.ModalityID);
 				}
 			}
 		}
