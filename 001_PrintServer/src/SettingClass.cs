@@ -185,24 +185,24 @@ namespace PrintServer
 			
 			List<Group> listGroup = GroupBLL.GetListArray(string.Empty);
 			
-			List<string> ps = new List<string>();
+			List<string> groupPrinters = new List<string>();
 			
-			List<GroupPrinter> ds;
+			List<GroupPrinter> listGroupPrinter;
 			
 			foreach (Group group in listGroup)
 			{
-				ps = new List<string>();
-				ds = GroupPrinterBLL.GetListArray(" GroupID=" + group.GroupID);
-				foreach (GroupPrinter pr in ds)
+				groupPrinters = new List<string>();
+				listGroupPrinter = GroupPrinterBLL.GetListArray(" GroupID=" + group.GroupID);
+				foreach (GroupPrinter pr in listGroupPrinter)
 				{
 					// The duplicate test compares exact strings, while the installed test compares
 					// normalised names.
-					if (!ps.Contains(pr.Printer) && printers.Contains(pr.Printer.ToUpper().Trim()))
-						ps.Add(pr.Printer);
+					if (!groupPrinters.Contains(pr.Printer) && printers.Contains(pr.Printer.ToUpper().Trim()))
+						groupPrinters.Add(pr.Printer);
 				}
 				// Dictionary.Add throws ArgumentException when two groups have the same trimmed,
 				// upper-cased name.
-				dicGroupPrinter.Add(group.GroupName.Trim().ToUpper(), ps);
+				dicGroupPrinter.Add(group.GroupName.Trim().ToUpper(), groupPrinters);
 			}
 		}
 
@@ -252,7 +252,7 @@ namespace PrintServer
 				return ;
 			}
 			
-			string FileName = string.Empty;
+			string lutName = string.Empty;
 			
 			List<int> lutes = new List<int>();
 			
@@ -260,7 +260,7 @@ namespace PrintServer
 
 			foreach (string filename in Directory.GetFiles(strLut, "*.lut"))
 			{
-				FileName = Path.GetFileNameWithoutExtension(filename);
+				lutName = Path.GetFileNameWithoutExtension(filename);
 				
 				lutes = ReadLut(filename);
 				
@@ -270,9 +270,9 @@ namespace PrintServer
 				{
 					newLuts = lutes.Take(256).ToList<int>();
 				
-					if(!dicLut.ContainsKey(FileName))
+					if(!dicLut.ContainsKey(lutName))
 					{
-						dicLut.Add(FileName,newLuts.ToArray());
+						dicLut.Add(lutName,newLuts.ToArray());
 					}
 				}
 				
