@@ -519,13 +519,13 @@ namespace PrintServer
             {
                 return "MONO";
             }
-            DicomObjects.DicomDataSets filmBoxes = (DicomObjects.DicomDataSets)ds.Attributes[0x2010, 0x510].Value;
-            if (filmBoxes.Count == 0)
+            DicomObjects.DicomDataSets imageBoxes = (DicomObjects.DicomDataSets)ds.Attributes[0x2010, 0x510].Value;
+            if (imageBoxes.Count == 0)
             {
                 return "MONO";
             }
-            DicomObjects.DicomDataSet firstBox = filmBoxes[1];
-            DicomObjects.DicomAttribute grayscaleImages = firstBox.Attributes[0x2020, 0x110];
+            DicomObjects.DicomDataSet firstImageBox = imageBoxes[1];
+            DicomObjects.DicomAttribute grayscaleImages = firstImageBox.Attributes[0x2020, 0x110];
             if (!grayscaleImages.Exists)
                 return "COLOR";
             else
@@ -819,8 +819,8 @@ namespace PrintServer
             int n = 0;
             Bitmap pic = null;
             bool IS_STANDARD_FORMAT = true;
-            DicomObjects.DicomDataSets filmBoxes = ds.Attributes[0x2010, 0x510].Value as DicomObjects.DicomDataSets;
-            int boxCount = filmBoxes == null ? 0 : filmBoxes.Count;
+            DicomObjects.DicomDataSets imageBoxes = ds.Attributes[0x2010, 0x510].Value as DicomObjects.DicomDataSets;
+            int boxCount = imageBoxes == null ? 0 : imageBoxes.Count;
             string format = ds.Attributes[0x2010, 0x10].Value.ToString().Trim().ToUpper();
             if (format == string.Empty)
             {
