@@ -737,21 +737,21 @@ namespace PrintServer
                     return;
                 string SessionUID = string.Empty;
                 string fileName = string.Empty;
-                foreach (DataRow emp in ds.Tables[0].Rows)
+                foreach (DataRow row in ds.Tables[0].Rows)
                 {
                     // Rows without a SessionUID are skipped entirely, because the flag update
                     // needs the UID as its key.
-                    if (!emp.IsNull("SessionUID"))
+                    if (!row.IsNull("SessionUID"))
                     {
-                        SessionUID = emp["SessionUID"].ToString().Trim();
+                        SessionUID = row["SessionUID"].ToString().Trim();
 
-                        if (emp.IsNull("FileName"))
+                        if (row.IsNull("FileName"))
                         {
                             fileName = string.Empty;
                         }
                         else
                         {
-                            fileName = emp["FileName"].ToString().Trim();
+                            fileName = row["FileName"].ToString().Trim();
                         }
                         if (File.Exists(fileName))
                         {
@@ -1128,17 +1128,17 @@ namespace PrintServer
             if (!Directory.Exists(path)) return;
             string fileName = string.Empty;
             List<int> values = new List<int>();
-            List<int> values_t = new List<int>();
-            foreach (string x in Directory.GetFiles(path, "*.lut"))
+            List<int> levels = new List<int>();
+            foreach (string lutFile in Directory.GetFiles(path, "*.lut"))
             {
-                fileName = Path.GetFileNameWithoutExtension(x);
-                values = ReadLut(x);
+                fileName = Path.GetFileNameWithoutExtension(lutFile);
+                values = ReadLut(lutFile);
                 if (values.Count > 255)
                 {
-                    values_t = values.Take(256).ToList<int>();
+                    levels = values.Take(256).ToList<int>();
                     if (!dicLut.ContainsKey(fileName))
                     {
-                        dicLut.Add(fileName, values_t.ToArray());
+                        dicLut.Add(fileName, levels.ToArray());
                     }
                 }
             }
@@ -2328,16 +2328,16 @@ namespace PrintServer
                             Dictionary<string, string> hostsCLutTemp = new Dictionary<string, string>();
                             foreach (Modality host in hosts)
                             {
-                                string key1 = host.IP + "_" + host.AETitle;
-                                if (hostsLutTemp.ContainsKey(key1))
-                                    hostsLutTemp[key1] = host.Lut;
+                                string hostKey = host.IP + "_" + host.AETitle;
+                                if (hostsLutTemp.ContainsKey(hostKey))
+                                    hostsLutTemp[hostKey] = host.Lut;
                                 else
-                                    hostsLutTemp.Add(key1, host.Lut);
+                                    hostsLutTemp.Add(hostKey, host.Lut);
 
-                                if (hostsCLutTemp.ContainsKey(key1))
-                                    hostsCLutTemp[key1] = host.CLut;
+                                if (hostsCLutTemp.ContainsKey(hostKey))
+                                    hostsCLutTemp[hostKey] = host.CLut;
                                 else
-                                    hostsCLutTemp.Add(key1, host.CLut);
+                                    hostsCLutTemp.Add(hostKey, host.CLut);
                             }
                             m.DictionaryModality = dictionaryModality;
                             m.HostsLut = hostsLutTemp;
@@ -2773,19 +2773,19 @@ namespace PrintServer
             string path = Path.Combine(Application.StartupPath, "LUT");
             if (!Directory.Exists(path)) return;
             List<int> values = new List<int>();
-            List<int> values1 = new List<int>();
+            List<int> levels = new List<int>();
             string fileName = Path.Combine(path, e.LutName.Trim() + ".lut");
             values = ReadLut(fileName);
             if (values.Count > 255)
             {
-                values1 = values.Take(256).ToList<int>();
+                levels = values.Take(256).ToList<int>();
                 if (!dicLut.ContainsKey(e.LutName.Trim()))
                 {
-                    dicLut.Add(e.LutName.Trim(), values1.ToArray());
+                    dicLut.Add(e.LutName.Trim(), levels.ToArray());
                 }
                 else
                 {
-                    dicLut[e.LutName.Trim()] = values1.ToArray();
+                    dicLut[e.LutName.Trim()] = levels.ToArray();
                 }
             }
             foreach (Modality m in hosts)
@@ -3550,8 +3550,8 @@ namespace PrintServer
             lock (lsPrintScpTags)
             for (int i = lsPrintScpTags.Count - 1; i >= 0; i--)
             {
-                var pt = lsPrintScpTags[i];
-                ps.RemoveImages(pt.Key, pt.RClass, pt.RUID);
+                var tag = lsPrintScpTags[i];
+                ps.RemoveImages(tag.Key, tag.RClass, tag.RUID);
                 lsPrintScpTags.RemoveAt(i);
             }
         }
